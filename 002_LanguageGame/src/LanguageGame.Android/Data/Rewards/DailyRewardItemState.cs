@@ -1,0 +1,7 @@
+namespace LanguageGame.Data
+{
+    public class DailyRewardItemState : RewardItemState
+    {
+        public DailyRewardItem RewardItem { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using SQLite;
+
+namespace LanguageGame.Data
+{
+    [Table("LevelRewardItems")]
+    public class LevelRewardItem : RewardItem
+    {
+        public string ImageResource { get; set; }
+        public int Stars { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanguageGame.Data
+{
+    public class LevelRewardItemState : RewardItemState
+    {
+        public LevelRewardItem RewardItem { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace LanguageGameDonkey.SharedProject
+{
+    public enum LanguageMessage
+    {
+        CorrectAnswer,
+        WrongAnswer,
+        Attack,
+        UseItem,
+        SpecialAttack,
+        Block,
+        Killed,
+        Won,
+        Resurrect
+    }
+}

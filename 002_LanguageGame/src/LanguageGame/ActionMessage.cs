@@ -1,0 +1,7 @@
+namespace LanguageGame
+{
+    enum ActionMessage
+    {
+        Done
+    }
+}

@@ -1,0 +1,12 @@
+namespace LanguageGame
+{
+    public enum ActionState
+    {
+        NotStarted,
+        BeginExecuting,
+        Question,
+        QuestionDelay,
+        FinishExecuting,
+        Complete
+    }
+}

@@ -1,0 +1,4 @@
+namespace LanguageGame
+{
+    public delegate void BackPressed();
+}

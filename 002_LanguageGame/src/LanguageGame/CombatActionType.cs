@@ -1,0 +1,9 @@
+namespace LanguageGame
+{
+    public enum CombatActionType
+    {
+        Attack,
+        Item,
+        SpecialAttack
+    }
+}

@@ -1,0 +1,12 @@
+namespace LanguageGame
+{
+    enum CombatMessages
+    {
+        Done,
+        Cancel,
+        NeedsItem,
+        NeedsTarget,
+        PlayerDead,
+        MonstersDead
+    }
+}

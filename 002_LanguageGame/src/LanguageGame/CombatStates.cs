@@ -1,0 +1,18 @@
+namespace LanguageGame
+{
+    enum CombatStates
+    {
+        RunOntoScreen,
+        NavigateDelay,
+        SelectAction,
+        SelectItem,
+        SelectTarget,
+        PerformAction,
+        ActionDelay,
+        WinWait,
+        LoseWait,
+        Win,
+        Lose,
+        EndCombat
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanguageGame.Data
+{
+    public enum RewardState
+    {
+        Collected,
+        Available,
+        Locked
+    }
+}
