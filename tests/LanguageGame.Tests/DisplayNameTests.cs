@@ -35,9 +35,12 @@ namespace LanguageGame.Tests
 		{
 			var service = await SignIn();
 			await service.SetDisplayName("Sir Lancelot");
+			var announced = new List<string>();
+			service.OnDisplayNameChange += announced.Add;
 
 			Assert.Contains("between 3 and 25", await service.SetDisplayName(""));
 			Assert.Equal("Sir Lancelot", await service.GetDisplayName());
+			Assert.Empty(announced);
 		}
 	}
 }

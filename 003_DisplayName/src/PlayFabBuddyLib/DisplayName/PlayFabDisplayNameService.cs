@@ -52,7 +52,10 @@ namespace PlayFabBuddyLib.DisplayName
 				DisplayName = displayName
 			}, null, null);
 
-			OnDisplayNameChange?.Invoke(displayName);
+			if (response.Error == null)
+			{
+				OnDisplayNameChange?.Invoke(displayName);
+			}
 
 			return response.Error?.ErrorMessage ?? string.Empty;
 		}
