@@ -12,6 +12,30 @@ namespace LanguageGame
 	{
 		IScreen _screen	= null;
 
+		public ItemShopButton(IScreen screen)
+		{
+			_screen = screen;
+			Size = new Vector2(256, 128);
+			AddItem(new Image(screen.Content.Load<Texture2D>("LabelPlankBlue"))
+			{
+				Size = Size,
+				Horizontal = HorizontalAlignment.Center,
+				Vertical = VerticalAlignment.Center,
+				FillRect = true,
+				Highlightable = false,
+				PulsateOnHighlight = false,
+				Layer = 1
+			});
+			AddItem(new Label("Shop", screen.Content)
+			{
+				Horizontal = HorizontalAlignment.Center,
+				Vertical = VerticalAlignment.Center,
+				Highlightable = false,
+				Layer = 2
+			});
+			OnClick += ItemShopButton_OnClick;
+		}
+
 		private async void ItemShopButton_OnClick(object sender, ClickEventArgs e)
 		{
 			var screens = new List<IScreen>

@@ -1,10 +1,8 @@
 using System;
-using Android.Animation;
 using MenuBuddy;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ParticleBuddy;
-using SpriteAnimationBuddy;
 using LanguageGame.Data;
 using InputHelper;
 
@@ -18,6 +16,26 @@ namespace LanguageGame
         private IPlayerRepository _playerRepo;
         private IRewardsRepository _rewardRepo;
         private bool _rewardAvailable;
+
+        public DailyRewardButton(IScreen screen, IPlayerRepository playerRepo, IRewardsRepository rewardsRepo)
+        {
+            _screen = screen;
+            _playerRepo = playerRepo;
+            _rewardRepo = rewardsRepo;
+            _rewardAvailable = rewardsRepo.IsDailyRewardAvailable(Constants.Yesterday);
+
+            _treasureChest = new Image(screen.Content.Load<Texture2D>(_rewardAvailable ? "TreasureChest" : "TreasureChestGray"))
+            {
+                Horizontal = HorizontalAlignment.Center,
+                Vertical = VerticalAlignment.Center,
+                Highlightable = false,
+                AlwaysPulsate = _rewardAvailable,
+                Layer = 1
+            };
+            Size = _treasureChest.Rect.Size.ToVector2();
+            AddItem(_treasureChest);
+            OnClick += DailyRewardButton_OnClick;
+        }
 
         private async void DailyRewardButton_OnClick(object sender, ClickEventArgs e)
         {

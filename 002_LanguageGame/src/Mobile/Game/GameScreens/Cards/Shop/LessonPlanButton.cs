@@ -2,6 +2,7 @@ using InputHelper;
 using LanguageGame.Data;
 using MenuBuddy;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using System;
 
 namespace LanguageGame
@@ -10,6 +11,34 @@ namespace LanguageGame
     {
         Level _level;
         IScreen _screen;
+
+        public LessonPlanButton(string backgroundImage, Level level, IScreen screen, float scale)
+        {
+            _level = level;
+            _screen = screen;
+            Size = new Vector2(600, 137) * scale;
+            Horizontal = HorizontalAlignment.Center;
+            Vertical = VerticalAlignment.Top;
+
+            AddItem(new Image(screen.Content.Load<Texture2D>(backgroundImage))
+            {
+                Size = Size,
+                Horizontal = HorizontalAlignment.Center,
+                Vertical = VerticalAlignment.Center,
+                FillRect = true,
+                Highlightable = false,
+                PulsateOnHighlight = false,
+                Layer = 1
+            });
+            AddItem(new Label("Lesson Plan", screen.Content)
+            {
+                Horizontal = HorizontalAlignment.Center,
+                Vertical = VerticalAlignment.Center,
+                Highlightable = false,
+                Layer = 2
+            });
+            OnClick += OnClickDictionary;
+        }
 
         public async void OnClickDictionary(object obj, ClickEventArgs e)
         {
