@@ -1,7 +1,3 @@
-using Microsoft.Xna.Framework;
-using PerpetualEngine.Storage;
-using RenderBuddy;
-
 namespace LanguageGame.Data
 {
     public class RewardItemState

@@ -249,7 +249,7 @@ namespace LanguageGame.Data
             {
                 OnCurrencyAdded?.Invoke(this, new WalletEventArgs(new Wallet { Gems = await Gems(), Gold = await Gold() } ));
             }
-            if (OnItemAdded != null)
+            if (String.IsNullOrEmpty(response) && OnItemAdded != null)
             {
                 PlayFabBuddy.Economy.InventoryItem inventoryItem;
                 if (InventoryService.Inventory.TryGetValue(item.ToString(), out inventoryItem))

@@ -1,5 +1,4 @@
 using SQLite;
-using static LanguageGame.Data.CurrencyRepository;
 
 namespace LanguageGame.Data
 {

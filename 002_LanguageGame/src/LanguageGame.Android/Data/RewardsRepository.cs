@@ -4,7 +4,6 @@ using SQLiteConnectionBuddy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static LanguageGame.Data.CurrencyRepository;
 
 namespace LanguageGame.Data
 {

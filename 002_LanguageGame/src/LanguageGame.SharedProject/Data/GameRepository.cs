@@ -524,7 +524,7 @@ namespace LanguageGame.Data
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					return connection.Query<Monster> (@"select * from Monsters as m
+					return connection.Query<Monster> (@"select m.* from Monsters as m
 							inner join LevelMonsters as lm on m.Id = lm.MonsterId
 							where lm.LevelId = ?", levelId).ToList();
 				}
@@ -536,7 +536,7 @@ namespace LanguageGame.Data
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					return connection.Query<Monster> (@"select * from Monsters as m
+					return connection.Query<Monster> (@"select m.* from Monsters as m
 							inner join LevelMonsters as lm on m.Id = lm.MonsterId
 							where lm.LevelId = ?
 							order by lm.LevelMonstersIndex asc
@@ -557,7 +557,7 @@ namespace LanguageGame.Data
 
 		static List<LanguageResource> GetLanguageResources(int levelId, int languageId, SQLiteConnection connection)
 		{
-			return connection.Query<LanguageResource> (@"select * from LanguageResources as lr
+			return connection.Query<LanguageResource> (@"select lr.* from LanguageResources as lr
 							inner join LevelLanguageResources as llr on lr.Id = llr.LanguageResourceId
 							inner join Languages as l on lr.LanguageId = l.Id
 							where llr.LevelId = ?
@@ -567,7 +567,7 @@ namespace LanguageGame.Data
 
 		static List<LanguageResource> GetLanguageResources(int languageId, SQLiteConnection connection)
 		{
-			return connection.Query<LanguageResource> (@"select * from LanguageResources as lr
+			return connection.Query<LanguageResource> (@"select lr.* from LanguageResources as lr
 							inner join Languages as l on lr.LanguageId = l.Id
 							where l.Id = ?
 							order by LanguageContentItem asc", languageId).ToList();
@@ -660,7 +660,7 @@ namespace LanguageGame.Data
 
 		public bool IsFinalBossLevel(Level level)
 		{
-			return FinalBossLevel ().Id.Value == level.Id.Value;
+			return IsBossLevel(level) && FinalBossLevel ().Id.Value == level.QuestId;
 		}
 
 		public bool IsBossLevel(Level level)
