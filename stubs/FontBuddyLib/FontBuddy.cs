@@ -138,14 +138,13 @@ namespace FontBuddyLib
 		public Vector2 ShadowOffset { get; set; } = new Vector2(0f, 3f);
 
 		/// <summary>
-		/// How much bigger the shadow is than the text.
+		/// How strong the shadow is: it multiplies the offset.
 		/// </summary>
 		public float ShadowSize { get; set; } = 1f;
 
 		protected override void DrawText(string text, Vector2 position, float scale, Color color, SpriteBatch spriteBatch, GameClock time)
 		{
-			var grow = MeasureString(text) * scale * (ShadowSize - 1f) / 2f;
-			base.DrawText(text, position + ShadowOffset * scale - grow, scale * ShadowSize, FadedShadow(color), spriteBatch, time);
+			base.DrawText(text, position + ShadowOffset * ShadowSize * scale, scale, FadedShadow(color), spriteBatch, time);
 			base.DrawText(text, position, scale, color, spriteBatch, time);
 		}
 	}

@@ -74,7 +74,7 @@ namespace MenuBuddy
 
 		internal override bool CheckClick(IScreen screen, ClickEventArgs click)
 		{
-			return Items.OrderByDescending(i => i.Layer).ToList().Any(i => Click(i, screen, click));
+			return Enumerable.Reverse(Items).OrderByDescending(i => i.Layer).ToList().Any(i => Click(i, screen, click));
 		}
 
 		/// <summary>

@@ -243,10 +243,6 @@ namespace MenuBuddy
 
 		private void ReadInput()
 		{
-			if (!Game.IsActive)
-			{
-				return;
-			}
 			var mouse = Mouse.GetState();
 			if (_lastMouseButton == ButtonState.Pressed && mouse.LeftButton == ButtonState.Released)
 			{

@@ -58,7 +58,7 @@ namespace MenuBuddy
 		void Draw(GameTime gameTime);
 
 		/// <summary>
-		/// Gives the click to the item under it; true when an item took it.
+		/// Gives the click to the item under it (the one drawn on top first); true when an item took it.
 		/// </summary>
 		bool CheckClick(ClickEventArgs click);
 
@@ -186,7 +186,7 @@ namespace MenuBuddy
 
 		public virtual bool CheckClick(ClickEventArgs click)
 		{
-			return _items.OrderByDescending(i => i.Layer).ToList().Any(i => ScreenItem.Click(i, this, click));
+			return Enumerable.Reverse(_items).OrderByDescending(i => i.Layer).ToList().Any(i => ScreenItem.Click(i, this, click));
 		}
 
 		/// <summary>
