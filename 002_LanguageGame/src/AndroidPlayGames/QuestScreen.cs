@@ -8,10 +8,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 
 using ClutchPlayBuddy;
-using CollisionBuddy;
 using FontBuddyLib;
 using InputHelper;
-using ListExtensions;
 using MenuBuddy;
 using Elvizo;
 using RandomExtensions;

@@ -1,10 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Graphics;
-using Android.Net;
 using Android.OS;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Microsoft.Xna.Framework;

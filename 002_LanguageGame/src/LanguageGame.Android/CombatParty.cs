@@ -105,7 +105,7 @@ namespace LanguageGame
         {
             for (int i = 0; i < PartyMembers.Count; ++i)
             {
-                PartyMembers[i].Character.Character.SendStateMessage(EMessage.Initializing.ToString());
+                PartyMembers[i].Character.Character.SendStateMessage(EMessage.Init.ToString());
 
                 if(IsPlayer)
                 {

@@ -5,7 +5,7 @@ namespace LanguageGame
     {
         #region Properties
 
-        public bool IsFighting { get { return CurrentState < (int)CombatStates.CounterAttack; } }
+        public bool IsFighting { get { return CurrentState < (int)CombatStates.WinWait; } }
 
         #endregion
 
@@ -14,45 +14,39 @@ namespace LanguageGame
         public CombatStateMachine()
         {
             Set(System.Enum.GetNames(typeof(CombatStates)).Length,
-                System.Enum.GetNames(typeof(CombatMessages)).Length, 0, 0);
+                System.Enum.GetNames(typeof(CombatMessage)).Length, 0, 0);
 
             SetNames(typeof(CombatStates), true);
-            SetNames(typeof(CombatMessages), false);
+            SetNames(typeof(CombatMessage), false);
 
-            // Start
-            SetEntry((int)CombatStates.Start, (int)CombatMessages.Run, (int)CombatStates.Run);
-            // Run
-            SetEntry((int)CombatStates.Run, (int)CombatMessages.Run, (int)CombatStates.SelectAction);
+            // Run onto screen, then wait for the meters
+            SetEntry((int)CombatStates.RunOntoScreen, (int)CombatMessage.Done, (int)CombatStates.NavigateDelay);
+            SetEntry((int)CombatStates.NavigateDelay, (int)CombatMessage.Done, (int)CombatStates.SelectAction);
             // Action
-            SetEntry((int)CombatStates.SelectAction, (int)CombatMessages.Run, (int)CombatStates.SelectPower);
-            SetEntry((int)CombatStates.SelectAction, (int)CombatMessages.SelectedEnemy, (int)CombatStates.SelectEnemy);
-            SetEntry((int)CombatStates.SelectAction, (int)CombatMessages.SelectedItem, (int)CombatStates.SelectItem);
-            // EnemySelect
-            SetEntry((int)CombatStates.SelectEnemy, (int)CombatMessages.Run, (int)CombatStates.SelectPower);
-            SetEntry((int)CombatStates.SelectEnemy, (int)CombatMessages.SelectedItem, (int)CombatStates.SelectItem);
-            SetEntry((int)CombatStates.SelectEnemy, (int)CombatMessages.Cancel, (int)CombatStates.SelectAction);
+            SetEntry((int)CombatStates.SelectAction, (int)CombatMessage.SelectItem, (int)CombatStates.SelectItem);
+            SetEntry((int)CombatStates.SelectAction, (int)CombatMessage.SelectTarget, (int)CombatStates.SelectTarget);
+            SetEntry((int)CombatStates.SelectAction, (int)CombatMessage.Done, (int)CombatStates.PerformAction);
             // Item Select
-            SetEntry((int)CombatStates.SelectItem, (int)CombatMessages.Run, (int)CombatStates.SelectPower);
-            SetEntry((int)CombatStates.SelectItem, (int)CombatMessages.Cancel, (int)CombatStates.SelectAction);
-            // Power Select
-            SetEntry((int)CombatStates.SelectPower, (int)CombatMessages.Run, (int)CombatStates.PlayerAttack);
-            SetEntry((int)CombatStates.SelectPower, (int)CombatMessages.SelectedItem, (int)CombatStates.SelectItem);
-            // Player Attack
-            SetEntry((int)CombatStates.PlayerAttack, (int)CombatMessages.Run, (int)CombatStates.SelectAction);
-            // Player Turn
-            for(int i=0; i < (int)CombatStates.CounterAttack; ++i)
+            SetEntry((int)CombatStates.SelectItem, (int)CombatMessage.Back, (int)CombatStates.SelectAction);
+            SetEntry((int)CombatStates.SelectItem, (int)CombatMessage.SelectTarget, (int)CombatStates.SelectTarget);
+            SetEntry((int)CombatStates.SelectItem, (int)CombatMessage.Done, (int)CombatStates.PerformAction);
+            // Target Select
+            SetEntry((int)CombatStates.SelectTarget, (int)CombatMessage.Back, (int)CombatStates.SelectAction);
+            SetEntry((int)CombatStates.SelectTarget, (int)CombatMessage.Done, (int)CombatStates.PerformAction);
+            // Perform the action; a counter-attack item that needs a target goes back to targeting
+            SetEntry((int)CombatStates.PerformAction, (int)CombatMessage.Done, (int)CombatStates.ActionDelay);
+            SetEntry((int)CombatStates.PerformAction, (int)CombatMessage.SelectTarget, (int)CombatStates.SelectTarget);
+            SetEntry((int)CombatStates.ActionDelay, (int)CombatMessage.Done, (int)CombatStates.SelectAction);
+            // Win or lose from any fighting state
+            for (int i = 0; i < (int)CombatStates.WinWait; ++i)
             {
-                SetEntry(i, (int)CombatMessages.CounterAttacked, (int)CombatStates.SelectCounterAttack);
-                SetEntry(i, (int)CombatMessages.EnemyHit, (int)CombatStates.CounterAttack);
+                SetEntry(i, (int)CombatMessage.Win, (int)CombatStates.WinWait);
+                SetEntry(i, (int)CombatMessage.Lose, (int)CombatStates.LoseWait);
             }
-            // Computer Attack
-            SetEntry((int)CombatStates.CounterAttack, (int)CombatMessages.Run, (int)CombatStates.EnemyDead);
-            // Select Counter Attack
-            SetEntry((int)CombatStates.SelectCounterAttack, (int)CombatMessages.Run, (int)CombatStates.Lose);
-            // Enemy Dead
-            SetEntry((int)CombatStates.EnemyDead, (int)CombatMessages.Run, (int)CombatStates.Done);
-            // Lose
-            SetEntry((int)CombatStates.Lose, (int)CombatMessages.Run, (int)CombatStates.Done);
+            SetEntry((int)CombatStates.WinWait, (int)CombatMessage.Done, (int)CombatStates.Win);
+            SetEntry((int)CombatStates.LoseWait, (int)CombatMessage.Done, (int)CombatStates.Lose);
+            SetEntry((int)CombatStates.Win, (int)CombatMessage.Done, (int)CombatStates.EndCombat);
+            SetEntry((int)CombatStates.Lose, (int)CombatMessage.Done, (int)CombatStates.EndCombat);
         }
         #endregion
     }

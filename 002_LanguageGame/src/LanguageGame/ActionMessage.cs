@@ -2,6 +2,6 @@ namespace LanguageGame
 {
     enum ActionMessage
     {
-        Done
+        Next
     }
 }

@@ -1,12 +1,12 @@
 namespace LanguageGame
 {
-    enum CombatMessages
+    enum CombatMessage
     {
         Done,
-        Cancel,
-        NeedsItem,
-        NeedsTarget,
-        PlayerDead,
-        MonstersDead
+        Back,
+        SelectItem,
+        SelectTarget,
+        Lose,
+        Win
     }
 }

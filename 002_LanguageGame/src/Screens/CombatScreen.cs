@@ -2,7 +2,6 @@ using AudioBuddy;
 using CameraBuddy;
 using FilenameBuddy;
 using GameDonkeyLib;
-using InputParticles;
 using LifeBarBuddy;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

@@ -124,11 +124,11 @@ namespace LanguageGame
             {
                 switch(item)
                 {
-                    case ItemType.Antidote:
-                    case ItemType.Revive:
-                    case ItemType.HealthSmall:
-                    case ItemType.HealthMedium:
-                    case ItemType.HealthLarge:
+                    case ItemType.ManaPotion:
+                    case ItemType.ResurrectionScroll:
+                    case ItemType.FullResurrectScroll:
+                    case ItemType.HealthPotion:
+                    case ItemType.HealingRainScroll:
                         return false;
                 }
             }

@@ -1,7 +1,6 @@
 using FontBuddyLib;
 using InputHelper;
 using LanguageGame.Data;
-using LanguageGame.Data.Entities;
 using MenuBuddy;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

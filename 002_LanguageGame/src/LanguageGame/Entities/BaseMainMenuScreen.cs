@@ -7,7 +7,6 @@ using AnimationLib;
 
 using MenuBuddy;
 using InputHelper;
-using MouseBuddy;
 using CameraBuddy;
 using ResolutionBuddy;
 

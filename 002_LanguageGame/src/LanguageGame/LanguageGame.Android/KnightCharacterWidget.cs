@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using InputHelper;
 using RandomExtensions;
-using PrimitiveBuddy;
 
 namespace LanguageGame
 {

@@ -211,7 +211,7 @@ namespace LanguageGame
 
 		protected virtual CombatParty GetTargetParty()
 		{
-			if (this.CombatScreen.Combat.PlayerTurn)
+			if (this.Combatant.IsPlayer)
 			{
 				if (!this.TargetEnemies)
 				{
@@ -392,9 +392,9 @@ namespace LanguageGame
 					itemAction.CanCancelTargetting = false;
 					itemAction.Item = item;
 					this.CombatScreen.Combat.SetAction(itemAction);
-					if (itemAction.Item.ItemType == ItemType.Potion)
+					if (itemAction.Item.ItemType == ItemType.ManaPotion)
 					{
-						this.CombatScreen.Combat.States.ForceState((int)CombatState.ActionExecuting);
+						this.CombatScreen.Combat.States.ForceState((int)CombatStates.PerformAction);
 					}
 				}
 			}

@@ -3,7 +3,6 @@ using RenderBuddy;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using FilenameBuddy;
-using CollisionBuddy;
 using GameTimer;
 using GameDonkeyLib;
 

@@ -1,7 +1,6 @@
 using System.IO.IsolatedStorage;
 using GameDonkeyLib;
 using GameTimer;
-using Storage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

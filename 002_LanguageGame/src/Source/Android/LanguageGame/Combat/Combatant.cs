@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using RenderBuddy;
 using ResolutionBuddy;
-using Storage;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using GameTimer;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using System.IO.IsolatedStorage;
-using Storage;
 using Microsoft.Xna.Framework.Graphics;
 using MenuBuddy;
 using ResolutionBuddy;

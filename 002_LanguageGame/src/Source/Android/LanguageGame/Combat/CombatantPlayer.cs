@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using System.IO.IsolatedStorage;
 using FilenameBuddy;
-using Storage;
 using Microsoft.Xna.Framework.Graphics;
 using MenuBuddy;
 using ResolutionBuddy;
@@ -42,16 +41,16 @@ namespace LanguageGame
         {
             base.LoadContent(content);
             LifeBarOffset = new Vector2(-130, 128);
-            var avatarSize = new Vector2(96, PartyIndex == PartyPosition.P1 ? 256 : 173);
+            var avatarSize = new Vector2(96, PartyIndex == PartyPosition.Top ? 256 : 173);
             avatarSize *= 0.7f;
 
-            var border = PartyIndex == PartyPosition.P1 ? "3heartBorder.png" : "2heartBorder.png";
-            var meter = PartyIndex == PartyPosition.P1 ? "3heartMeter.png" : "2heartMeter.png";
-            var meterGradient = PartyIndex == PartyPosition.P1 ? "3heartGradient.png" : "2heartGradient.png"; 
+            var border = PartyIndex == PartyPosition.Top ? "3heartBorder.png" : "2heartBorder.png";
+            var meter = PartyIndex == PartyPosition.Top ? "3heartMeter.png" : "2heartMeter.png";
+            var meterGradient = PartyIndex == PartyPosition.Top ? "3heartGradient.png" : "2heartGradient.png"; 
             var home = new Rectangle((int)LifeBarOffset.X, (int)LifeBarOffset.Y, (int)avatarSize.X, (int)avatarSize.Y);
 
             LifeBar = new LifeBar(MaxHealth, content, border, meter, meterGradient, home) {IsVisible = false};
-            LifeBar.NearDeathPercentage = PartyIndex == PartyPosition.P1 ? .45f : .75f;
+            LifeBar.NearDeathPercentage = PartyIndex == PartyPosition.Top ? .45f : .75f;
         }
 
         public override void SelectAction()
