@@ -115,6 +115,12 @@ namespace LanguageGame
 			LoadingScreen.Load(ScreenManager, GetMainMenuScreenStack());
 		}
 
+		protected override void Draw(GameTime gameTime)
+		{
+			GraphicsDevice.Clear(Color.Black);
+			base.Draw(gameTime);
+		}
+
 		#endregion //Initialization
 
 		#region Methods

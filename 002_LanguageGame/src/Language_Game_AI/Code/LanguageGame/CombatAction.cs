@@ -392,7 +392,7 @@ namespace LanguageGame
 					itemAction.CanCancelTargetting = false;
 					itemAction.Item = item;
 					this.CombatScreen.Combat.SetAction(itemAction);
-					if (itemAction.Item.ItemType == ItemType.ManaPotion)
+					if (itemAction.Item.ItemType == Data.ItemType.ManaPotion)
 					{
 						this.CombatScreen.Combat.States.ForceState((int)CombatStates.PerformAction);
 					}

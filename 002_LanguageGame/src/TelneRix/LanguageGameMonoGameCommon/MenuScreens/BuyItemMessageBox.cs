@@ -65,7 +65,7 @@ namespace LanguageGame
 
         async Task<bool> CanAffordItem()
         {
-            if (ItemCost.CurrencyType == CurrencyTypes.Gold)
+            if (ItemCost.CurrencyType == CurrencyType.Gold)
             {
                 return ItemCost.Cost <= await _playerRepo.Gold();
             }

@@ -209,7 +209,7 @@ namespace LanguageGame
 
         private string GetCurrencyTexture(CurrencyType currency)
         {
-            if(currency == CurrencyType.Treasure)
+            if(currency == CurrencyType.Gold)
             {
                 return "SingleGold";
             }
