@@ -41,7 +41,7 @@ namespace FontBuddyLib
 	{
 		private const string FallbackFont = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
 
-		private static readonly Dictionary<string, FontSystem> FontSystems = new Dictionary<string, FontSystem>();
+		private static readonly Dictionary<(string, object), FontSystem> FontSystems = new Dictionary<(string, object), FontSystem>();
 
 		private SpriteFontBase _font;
 
@@ -57,13 +57,15 @@ namespace FontBuddyLib
 		public void LoadContent(ContentManager content, string resourceName, bool useFontBuddyPlus = false, int fontSize = 24)
 		{
 			var file = FindFontFile(content, resourceName);
+			// a font's glyph atlas lives on one graphics device: one font system per file and device
+			var key = (file, content.ServiceProvider.GetService(typeof(IGraphicsDeviceService)));
 			lock (FontSystems)
 			{
-				if (!FontSystems.TryGetValue(file, out var fontSystem))
+				if (!FontSystems.TryGetValue(key, out var fontSystem))
 				{
 					fontSystem = new FontSystem();
 					fontSystem.AddFont(File.ReadAllBytes(file));
-					FontSystems[file] = fontSystem;
+					FontSystems[key] = fontSystem;
 				}
 				_font = fontSystem.GetFont(Math.Max(1, fontSize));
 			}

@@ -18,7 +18,7 @@ namespace MenuBuddy
 	{
 		private IScreen _screen;
 
-		protected List<IScreenItem> Items { get; } = new List<IScreenItem>();
+		public List<IScreenItem> Items { get; } = new List<IScreenItem>();
 
 		public override Rectangle Rect => Align(Position, Size, Horizontal, Vertical);
 

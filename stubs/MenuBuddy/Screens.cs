@@ -108,6 +108,11 @@ namespace MenuBuddy
 
 		public string ScreenName { get; }
 
+		/// <summary>
+		/// The items on this screen, as added.
+		/// </summary>
+		public IReadOnlyList<IScreenItem> Items => _items;
+
 		public ScreenManager ScreenManager { get; set; }
 
 		public ContentManager Content { get; private set; }

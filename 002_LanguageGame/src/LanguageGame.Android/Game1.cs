@@ -72,7 +72,7 @@ namespace LanguageGame
 			Auth = new PlayFabAuthService(playFab);
 			var economy = new PlayFabEconomyService(playFab);
 
-			Analytics = new GameAnalytics();
+			Analytics = new GameAnalytics(message => Console.WriteLine($"Segment: {message}"));
 			Analytics.Initialize("SEGMENT_WRITE_KEY", Guid.NewGuid().ToString(), null);
 
 			var playerRepository = new PlayFabPlayerRepository(new PlayFabLeaderboardService(playFab), new PlayFabUserDataService(playFab), Auth, economy, Analytics)
