@@ -10,7 +10,7 @@ namespace LanguageGame
 	{
 		public RewardAmount(IScreen screen, RewardItem rewardItem, ITransitionObject transition, float scale=1)
 		{
-			StackLayout mainLayout = new StackLayout(StackAlignment.Left)
+			StackLayout mainLayout = new StackLayout(StackAlignment.Horizontal)
 			{
 				Vertical = VerticalAlignment.Top, Horizontal = HorizontalAlignment.Center
 			};
