@@ -18,7 +18,7 @@ namespace MenuBuddy
 	/// </summary>
 	public class ScreenManager : DrawableGameComponent
 	{
-		private static readonly RasterizerState Clipped = new RasterizerState { ScissorTestEnable = true, CullMode = CullMode.None };
+		private readonly RasterizerState Clipped = new RasterizerState { ScissorTestEnable = true, CullMode = CullMode.None };
 
 		private readonly List<IScreen> _screens = new List<IScreen>();
 		private readonly HashSet<IScreen> _loading = new HashSet<IScreen>();

@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AdMobBuddy.Android;
 using FacebookLoginLib.Android;
 using InputHelper;
 using LanguageGame.Data;
 using MenuBuddy;
+using Microsoft.Xna.Framework.Audio;
 using SQLiteConnectionBuddy;
 using Xunit;
 
@@ -42,6 +44,8 @@ namespace LanguageGame.Tests
 			SQLiteConnectionHelper.CopyEmbeddedDatabase(GameRepository.DefaultDatabaseFile, null, true);
 			File.Delete(Path.Combine(SQLiteConnectionHelper.Folder, RewardsRepository.DefaultDatabaseFile));
 			System.Console.SetOut(Console);
+			// a disposed game shuts OpenAL down, and MonoGame starts it once per process: let this game start it again
+			typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 
 			Game = new Game1(() => Finished = true, new FacebookService());
 			Ads = new AdMobAdapter(null, "ADMOB_APP_ID", "ADMOB_AD_UNIT_ID_1", "ADMOB_AD_UNIT_ID_2", "", false);
