@@ -114,7 +114,34 @@ namespace AnimationWidget
 			_walked = 0f;
 			_path = points;
 			_position = points[0].ToPoint();
+			TransitionObject = new WalkTransition(this, (TransitionObject as WalkTransition)?.Drawn ?? TransitionObject);
 			SetAnimation();
+		}
+
+		/// <summary>
+		/// The walk as the character's transition: on for the walk's seconds, done when it stands at the end (and its own transition is done).
+		/// </summary>
+		private class WalkTransition : ITransitionObject
+		{
+			private readonly WalkingCharacterWidget _walker;
+
+			public WalkTransition(WalkingCharacterWidget walker, ITransitionObject drawn)
+			{
+				_walker = walker;
+				Drawn = drawn;
+			}
+
+			public ITransitionObject Drawn { get; }
+
+			public IScreenTransition ScreenTransition { set => Drawn.ScreenTransition = value; }
+
+			public float OnTime(IScreen screen) => _walker._walkTime;
+
+			public bool Done(IScreen screen) => !_walker.IsWalking && Drawn.Done(screen);
+
+			public Vector2 Position(IScreen screen, Vector2 position) => Drawn.Position(screen, position);
+
+			public float Alpha(IScreen screen) => Drawn.Alpha(screen);
 		}
 
 		/// <summary>
