@@ -113,7 +113,7 @@ namespace LanguageGame
             var backgroundImage = AddBackgroundImage();
             scrollLayout.AddItem(backgroundImage);
 
-            await AddEnemies(currentLevel, scrollLayout, levels);
+            await AddEnemies(currentLevel + (await _playerRepo.CurrentQuestIndex() - Quest.Index) * 6, scrollLayout, levels);
             scrollLayout.AddItem(LoadKnight());
             AddItem(scrollLayout);
 
