@@ -30,7 +30,7 @@ namespace LanguageGame
                 PulsateOnHighlight = false,
                 Layer = 1
             });
-            AddItem(new Label("Lesson Plan", screen.Content)
+            AddItem(new Label($"{level.Name} Lesson Plan", screen.Content)
             {
                 Horizontal = HorizontalAlignment.Center,
                 Vertical = VerticalAlignment.Center,
