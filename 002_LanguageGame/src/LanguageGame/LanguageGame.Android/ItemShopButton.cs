@@ -16,23 +16,7 @@ namespace LanguageGame
 		{
 			_screen = screen;
 			Size = new Vector2(256, 128);
-			AddItem(new Image(screen.Content.Load<Texture2D>("LabelPlankBlue"))
-			{
-				Size = Size,
-				Horizontal = HorizontalAlignment.Center,
-				Vertical = VerticalAlignment.Center,
-				FillRect = true,
-				Highlightable = false,
-				PulsateOnHighlight = false,
-				Layer = 1
-			});
-			AddItem(new Label("Shop", screen.Content)
-			{
-				Horizontal = HorizontalAlignment.Center,
-				Vertical = VerticalAlignment.Center,
-				Highlightable = false,
-				Layer = 2
-			});
+			this.AddBackgroundAndLabel(screen, "LabelPlankBlue", Size, "Shop", TransitionWipeType.FlyIn, Color.White);
 			OnClick += ItemShopButton_OnClick;
 		}
 

@@ -23,26 +23,7 @@ namespace LanguageGame
 			Vertical = VerticalAlignment.Top;
 			TransitionObject = new WipeTransitionObject(transition);
 
-			AddItem(new Image(screen.Content.Load<Texture2D>("Paper"))
-			{
-				Size = new Vector2(600, 120),
-				Horizontal = HorizontalAlignment.Center,
-				Vertical = VerticalAlignment.Center,
-				TransitionObject = new WipeTransitionObject(transition),
-				FillRect = true,
-				Highlightable = false,
-				PulsateOnHighlight = false,
-				Layer = 1
-			});
-			AddItem(new Label(language.LanguageName, screen.Content)
-			{
-				TransitionObject = new WipeTransitionObject(transition),
-				Horizontal = HorizontalAlignment.Center,
-				Vertical = VerticalAlignment.Center,
-				TextColor = new Color(new Vector3(0.2f, 0.2f, 0.2f)),
-				Highlightable = false,
-				Layer = 2
-			});
+			this.AddBackgroundAndLabel(screen, "Paper", new Vector2(600, 120), language.LanguageName, transition, new Color(new Vector3(0.2f, 0.2f, 0.2f)));
 			OnClick += LanguageSelectItem_OnClick;
 		}
 

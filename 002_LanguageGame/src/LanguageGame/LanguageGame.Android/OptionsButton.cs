@@ -15,23 +15,7 @@ namespace LanguageGame
 		{
 			_screen = screen;
 			Size = new Vector2(256, 128);
-			AddItem(new Image(screen.Content.Load<Texture2D>("LabelPlankBlue"))
-			{
-				Size = Size,
-				Horizontal = HorizontalAlignment.Center,
-				Vertical = VerticalAlignment.Center,
-				FillRect = true,
-				Highlightable = false,
-				PulsateOnHighlight = false,
-				Layer = 1
-			});
-			AddItem(new Label("Options", screen.Content)
-			{
-				Horizontal = HorizontalAlignment.Center,
-				Vertical = VerticalAlignment.Center,
-				Highlightable = false,
-				Layer = 2
-			});
+			this.AddBackgroundAndLabel(screen, "LabelPlankBlue", Size, "Options", TransitionWipeType.FlyIn, Color.White);
 			OnClick += OptionsButton_OnClick;
 		}
 

@@ -2,7 +2,6 @@ using InputHelper;
 using LanguageGame.Data;
 using MenuBuddy;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using System;
 
 namespace LanguageGame
@@ -20,23 +19,7 @@ namespace LanguageGame
             Horizontal = HorizontalAlignment.Center;
             Vertical = VerticalAlignment.Top;
 
-            AddItem(new Image(screen.Content.Load<Texture2D>(backgroundImage))
-            {
-                Size = Size,
-                Horizontal = HorizontalAlignment.Center,
-                Vertical = VerticalAlignment.Center,
-                FillRect = true,
-                Highlightable = false,
-                PulsateOnHighlight = false,
-                Layer = 1
-            });
-            AddItem(new Label($"{level.Name} Lesson Plan", screen.Content)
-            {
-                Horizontal = HorizontalAlignment.Center,
-                Vertical = VerticalAlignment.Center,
-                Highlightable = false,
-                Layer = 2
-            });
+            this.AddBackgroundAndLabel(screen, backgroundImage, Size, $"{level.Name} Lesson Plan", TransitionWipeType.FlyIn, Color.White);
             OnClick += OnClickDictionary;
         }
 
