@@ -17,14 +17,15 @@ namespace CameraBuddy
 	}
 
 	/// <summary>
-	/// A camera that does not move or zoom: world (0,0) is the screen centre, scale 1.
+	/// A camera that does not move: world (0,0) is the screen centre, zoomed out to half size so that the
+	/// fight's world (the parties at y -350..350, a final boss at x 820) and the buttons beside them fit the screen.
 	/// </summary>
 	public class Camera : ICamera
 	{
 		public const int ScreenWidth = 1280;
 		public const int ScreenHeight = 720;
 
-		public Matrix TranslationMatrix { get; } = Matrix.CreateTranslation(ScreenWidth / 2f, ScreenHeight / 2f, 0f);
+		public Matrix TranslationMatrix { get; } = Matrix.CreateScale(0.5f) * Matrix.CreateTranslation(ScreenWidth / 2f, ScreenHeight / 2f, 0f);
 
 		/// <summary>
 		/// Kept only: the camera does not move.

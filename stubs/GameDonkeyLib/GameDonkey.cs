@@ -102,7 +102,7 @@ namespace GameDonkeyLib
 
 	/// <summary>
 	/// The engine: games derive from it and make their own player queues.
-	/// Characters are drawn as rectangles in their queue's colour at their positions, through the renderer's camera.
+	/// Characters are drawn as rectangles in their queue's colour standing on their positions, through the renderer's camera.
 	/// </summary>
 	public abstract class GameDonkey : IGameDonkey
 	{
@@ -185,7 +185,7 @@ namespace GameDonkeyLib
 			foreach (var player in _players)
 			{
 				var position = player.Character.Position;
-				Renderer.SpriteBatch.Draw(_pixel, new Rectangle((int)position.X - 32, (int)position.Y - 64, 64, 128), player.PlayerColor);
+				Renderer.SpriteBatch.Draw(_pixel, new Rectangle((int)position.X - 64, (int)position.Y - 256, 128, 256), player.PlayerColor);
 			}
 			ParticleEngine.Render(Renderer.SpriteBatch);
 			Renderer.SpriteBatchEnd();
