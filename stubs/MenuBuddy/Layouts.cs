@@ -223,7 +223,7 @@ namespace MenuBuddy
 			}
 		}
 
-		private bool IsVertical => Alignment == StackAlignment.Top || Alignment == StackAlignment.Left;
+		protected virtual bool IsVertical => Alignment == StackAlignment.Top || Alignment == StackAlignment.Left;
 
 		public override Vector2 Size
 		{
@@ -355,11 +355,14 @@ namespace MenuBuddy
 	}
 
 	/// <summary>
-	/// A StackLayout that is a button, like RelativeLayoutButton.
+	/// A StackLayout that is a button, like RelativeLayoutButton. Left lines its items up in a row
+	/// (the project's one use: an icon, a gap and a text padded down to the icon's middle).
 	/// </summary>
 	public class StackLayoutButton : StackLayout, IButton
 	{
 		public event EventHandler<ClickEventArgs> OnClick;
+
+		protected override bool IsVertical => Alignment == StackAlignment.Top;
 
 		public string ClickedSound { get; set; } = "MenuSelect";
 
