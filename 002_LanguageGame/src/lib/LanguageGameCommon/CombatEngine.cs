@@ -359,10 +359,10 @@ namespace LanguageGame
                     EndLoseWait();
                     break;
                 case CombatStates.Win:
-                    Task.Run(async () => await EndWin());
+                    _ = EndWin();
                     break;
                 case CombatStates.Lose:
-                    Task.Run(async () => await EndLose());
+                    _ = EndLose();
                     break;
                 case CombatStates.EndCombat:
                     EndEndCombat();
@@ -600,6 +600,11 @@ namespace LanguageGame
             else if (CurrentAction.NeedsTarget)
             {
                 States.SendStateMessage((int)CombatMessage.SelectTarget);
+            }
+            else if (States.CurrentState == (int)CombatStates.PerformAction)
+            {
+                //a counter-attack replaces the action being performed: start it in its place
+                StartPerformAction();
             }
             else
             {
