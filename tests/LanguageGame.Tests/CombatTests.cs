@@ -1,6 +1,5 @@
 using System.Linq;
 using FlashCards;
-using InputHelper;
 using LanguageGame.Data;
 using LifeBarBuddy;
 using MatrixExtensions;
@@ -24,21 +23,12 @@ namespace LanguageGame.Tests
 		/// </summary>
 		static CombatScreen Fight(GameDriver game, int questIndex, int levelIndex)
 		{
-			game.Click(game.Shown<MainMenuBackgroundScreen>(), "Begin!");
-			game.Shown<MainMenuScreen>();
+			game.SignIn();
 			_ = game.Game.LoadCombatScreen(ShippedGame.Level(questIndex, levelIndex));
 			return game.Shown<CombatScreen>();
 		}
 
-		static IPlayerRepository Player(GameDriver game) => game.Game.Services.GetService<IPlayerRepository>();
-
 		static string Toast(GameDriver game) => (game.Game.Services.GetService<IToastBuddy>() as ToastBuddy).LastMessage;
-
-		static void Tap(GameDriver game, IScreenItem item)
-		{
-			Assert.True(game.Screens.HandleClick(new ClickEventArgs { Position = item.Rect.Center.ToVector2() }));
-			game.Frames(2);
-		}
 
 		/// <summary>
 		/// The hero whose turn it is picks the action.
@@ -48,7 +38,7 @@ namespace LanguageGame.Tests
 		/// <summary>
 		/// Taps the first target offered (the first enemy, ally or party arrow).
 		/// </summary>
-		static void Target(GameDriver game) => Tap(game, GameDriver.Items(game.Shown<TargetSelectScreen>().Items).OfType<RelativeLayoutButton>().First());
+		static void Target(GameDriver game) => Assert.True(game.Tap(GameDriver.Items(game.Shown<TargetSelectScreen>().Items).OfType<RelativeLayoutButton>().First()));
 
 		/// <summary>
 		/// The right answer to the question on screen: the other side of the level deck's card.
@@ -63,7 +53,7 @@ namespace LanguageGame.Tests
 		{
 			var question = game.Shown<LanguageQuestionScreen>();
 			var answer = RightAnswer(combat, question.ScreenName);
-			Tap(game, question.AnswerButtons.First(x => (x.Key == answer) == right).Value);
+			Assert.True(game.Tap(question.AnswerButtons.First(x => (x.Key == answer) == right).Value));
 			game.Gone<LanguageQuestionScreen>();
 		}
 
@@ -81,11 +71,11 @@ namespace LanguageGame.Tests
 		{
 			var currency = item.ToString().EndsWith("Potion") ? CurrencyType.Gold : CurrencyType.Gem;
 			var cost = currency == CurrencyType.Gold ? 100 : 10;
-			Player(game).AddCurrency(cost, currency, "test", false).Wait();
-			Assert.True(string.IsNullOrEmpty(Player(game).BuyItem(item, cost, currency).Result));
+			game.Player.AddCurrency(cost, currency, "test", false).Wait();
+			Assert.True(string.IsNullOrEmpty(game.Player.BuyItem(item, cost, currency).Result));
 		}
 
-		static int Stock(GameDriver game, ItemType item) => Player(game).InventoryItemStock(item).Result;
+		static int Stock(GameDriver game, ItemType item) => game.Player.InventoryItemStock(item).Result;
 
 		static float[] Health(CombatParty party) => party.PartyMembers.Select(x => x.Health).ToArray();
 
@@ -271,7 +261,7 @@ namespace LanguageGame.Tests
 			Attack(game, combat, true);
 
 			var done = game.Shown<LevelCompleteScreen>();
-			var player = Player(game);
+			var player = game.Player;
 			var rewards = game.Game.Services.GetService<IRewardsRepository>().LevelRewardStates(0, 3, false, false);
 			Assert.Equal(rewards.Where(x => x.RewardItem.CurrencyType == CurrencyType.Gold).Sum(x => x.RewardItem.Amount), player.Gold().Result);
 			Assert.Equal(3, player.LevelScore(ShippedGame.Level(1, 1)).Result);
@@ -289,9 +279,8 @@ namespace LanguageGame.Tests
 		public void BeatingABossMovesToTheNextQuestAndBeatingTheFinalBossFinishesTheGame(int quest, string shown, int questAfter, int levelAfter)
 		{
 			using var game = new GameDriver();
-			game.Click(game.Shown<MainMenuBackgroundScreen>(), "Begin!");
-			game.Shown<MainMenuScreen>();
-			var player = Player(game);
+			game.SignIn();
+			var player = game.Player;
 			player.CurrentQuestIndex(quest).Wait();
 			player.CurrentLevelIndex(6).Wait();
 			_ = game.Game.LoadCombatScreen(ShippedGame.Level(quest, 6));

@@ -38,6 +38,8 @@ namespace LanguageGame.Tests
 
 		public ScreenManager Screens => Game.ScreenManager;
 
+		public IPlayerRepository Player => Game.Services.GetService<IPlayerRepository>();
+
 		public GameDriver()
 		{
 			_ = ShippedGame.Game;
@@ -108,13 +110,31 @@ namespace LanguageGame.Tests
 		}
 
 		/// <summary>
-		/// Clicks the label with this text on the screen, where the player would put a finger.
+		/// Clicks the middle of the item, where the player would put a finger; true when something took the click.
+		/// </summary>
+		public bool Tap(IScreenItem item)
+		{
+			var taken = Screens.HandleClick(new ClickEventArgs { Position = item.Rect.Center.ToVector2() });
+			Frames(2);
+			return taken;
+		}
+
+		/// <summary>
+		/// Clicks the label with this text on the screen.
 		/// </summary>
 		public void Click(WidgetScreen screen, string text)
 		{
-			var label = Items(screen.Items).OfType<Label>().First(x => x.Text == text);
-			Assert.True(Screens.HandleClick(new ClickEventArgs { Position = label.Rect.Center.ToVector2() }), $"nothing took the click on {text}");
-			Frames(2);
+			Assert.True(Tap(Items(screen.Items).OfType<Label>().First(x => x.Text == text)), $"nothing took the click on {text}");
+		}
+
+		/// <summary>
+		/// Clicks "Begin!" and waits for the main menu.
+		/// </summary>
+		public MainMenuScreen SignIn()
+		{
+			Click(Shown<MainMenuBackgroundScreen>(), "Begin!");
+			Gone<MainMenuBackgroundScreen>();
+			return Shown<MainMenuScreen>();
 		}
 
 		public void Dispose()

@@ -38,9 +38,7 @@ namespace LanguageGame.Tests
 		public void BackKeyOnTheMainMenuLeavesTheGame()
 		{
 			using var game = new GameDriver();
-			game.Click(game.Shown<MainMenuBackgroundScreen>(), "Begin!");
-			game.Shown<MainMenuScreen>();
-			game.Gone<MainMenuBackgroundScreen>();
+			game.SignIn();
 
 			game.Screens.HandleBackButton();
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using FontBuddyLib;
-using InputHelper;
 using LanguageGame.Data;
 using MenuBuddy;
 using PlayFabBuddyLib.Auth;
@@ -16,15 +15,6 @@ namespace LanguageGame.Tests
 	[Collection("Game")]
 	public class MainMenuTests
 	{
-		private static IPlayerRepository Player(GameDriver game) => game.Game.Services.GetService<IPlayerRepository>();
-
-		private static MainMenuScreen SignIn(GameDriver game)
-		{
-			game.Click(game.Shown<MainMenuBackgroundScreen>(), "Begin!");
-			game.Gone<MainMenuBackgroundScreen>();
-			return game.Shown<MainMenuScreen>();
-		}
-
 		/// <summary>
 		/// Plays, then comes back to the main menu as the quest map does: the second visit, once the first-time flag is set.
 		/// </summary>
@@ -35,12 +25,6 @@ namespace LanguageGame.Tests
 			var back = game.Game.LoadMainMenu();
 			game.Until(() => back.IsCompleted, "the main menu");
 			return game.Shown<MainMenuScreen>();
-		}
-
-		private static void Press(GameDriver game, IScreenItem item)
-		{
-			Assert.True(game.Screens.HandleClick(new ClickEventArgs { Position = item.Rect.Center.ToVector2() }));
-			game.Frames(2);
 		}
 
 		private static string Text(WidgetScreen screen) => string.Join(" ", GameDriver.Texts(screen));
@@ -59,8 +43,8 @@ namespace LanguageGame.Tests
 		public void LanguageButtonOpensIWantToLearnAndOnlyChoosingSpanishStoresIt()
 		{
 			using var game = new GameDriver();
-			var menu = SignIn(game);
-			var language = Player(game).CurrentLanguage();
+			var menu = game.SignIn();
+			var language = game.Player.CurrentLanguage();
 			language.CurrentLanguageId = -1;
 
 			game.Click(menu, "Spanish");
@@ -86,11 +70,11 @@ namespace LanguageGame.Tests
 		public async Task DailyBonusPaysTheDayDoubledByAVideoOncePerDay(string answer, int videos, int gold)
 		{
 			using var game = new GameDriver();
-			var menu = SignIn(game);
+			var menu = game.SignIn();
 			Assert.Null(Find<DailyRewardButton>(menu));
 			menu = Revisit(game, menu);
 
-			Press(game, Find<DailyRewardButton>(menu));
+			Assert.True(game.Tap(Find<DailyRewardButton>(menu)));
 			var board = game.Shown<DailyBonusScreen>();
 			Assert.Contains("Day 1/5", GameDriver.Texts(board));
 			Assert.Equal((4, 0), (Count(board, "LockShadow"), Count(board, "GreenCheck")));
@@ -100,25 +84,25 @@ namespace LanguageGame.Tests
 			game.Click(box, answer);
 			game.Gone<DailyBonusScreen>();
 			game.Until(() => Header(game)[0] == gold, "the header's gold");
-			Assert.Equal(gold, await Player(game).Gold());
+			Assert.Equal(gold, await game.Player.Gold());
 			Assert.Equal(videos, game.Ads.RewardedVideosShown);
 			Assert.Equal("TreasureChestGray", Find<DailyRewardButton>(menu).Items.OfType<Image>().First().Texture.Name);
 
-			Press(game, Find<DailyRewardButton>(menu));
+			Assert.True(game.Tap(Find<DailyRewardButton>(menu)));
 			board = game.Shown<DailyBonusScreen>();
 			Assert.Equal((4, 1), (Count(board, "LockShadow"), Count(board, "GreenCheck")));
 			game.Click(board, "Check Back Tomorrow");
 			game.Gone<DailyBonusScreen>();
-			Assert.Equal(gold, await Player(game).Gold());
+			Assert.Equal(gold, await game.Player.Gold());
 		}
 
 		[Fact]
 		public async Task ShopSellsForThePriceAndRefusesWhatThePlayerCantAfford()
 		{
 			using var game = new GameDriver();
-			var menu = Revisit(game, SignIn(game));
+			var menu = Revisit(game, game.SignIn());
 			Assert.DoesNotContain("Shop", GameDriver.Texts(menu));
-			await Player(game).AddCurrency(100, CurrencyType.Gold, "test", false);
+			await game.Player.AddCurrency(100, CurrencyType.Gold, "test", false);
 			menu = Revisit(game, menu);
 
 			game.Click(menu, "Shop");
@@ -134,7 +118,7 @@ namespace LanguageGame.Tests
 			game.Click(box, "Yes");
 			Assert.Contains("You got the Mana Potion!", Text(game.Shown<OkScreen>()));
 			Assert.Equal(new[] { 0, 0, 0 }, Header(game));
-			Assert.Equal(1, await Player(game).InventoryItemStock(ItemType.ManaPotion));
+			Assert.Equal(1, await game.Player.InventoryItemStock(ItemType.ManaPotion));
 			Assert.Contains("You have: 1", GameDriver.Texts(shop));
 			game.Click(game.Shown<OkScreen>(), "OK");
 			game.Gone<BuyItemMessageBox>();
@@ -142,14 +126,14 @@ namespace LanguageGame.Tests
 			game.Click(shop, "Health Potion");
 			game.Click(game.Shown<BuyItemMessageBox>(), "Yes");
 			Assert.Contains("You can't afford it!", Text(game.Shown<OkScreen>()));
-			Assert.Equal(0, await Player(game).InventoryItemStock(ItemType.HealthPotion));
+			Assert.Equal(0, await game.Player.InventoryItemStock(ItemType.HealthPotion));
 		}
 
 		[Fact]
 		public void OptionsLogOutAsksThenSignsOutToTheBeginScreen()
 		{
 			using var game = new GameDriver();
-			var menu = SignIn(game);
+			var menu = game.SignIn();
 			Assert.DoesNotContain("Options", GameDriver.Texts(menu));
 			menu = Revisit(game, menu);
 			var auth = game.Game.Services.GetService<IPlayFabAuthService>();
@@ -174,15 +158,15 @@ namespace LanguageGame.Tests
 		public async Task HeaderShowsGoldGemsAndStarsAndFollowsThem()
 		{
 			using var game = new GameDriver();
-			game.Click(SignIn(game), "Spanish");
+			game.Click(game.SignIn(), "Spanish");
 			var header = game.Shown<HeaderScreen>();
 			Assert.Equal(new[] { 0, 0, 0 }, Header(game));
 			Assert.Equal((1, 1, 1), (Count(header, "SingleGold"), Count(header, "SingleGem"), Count(header, "RewardStarFilled")));
 
-			await Player(game).AddCurrency(10, CurrencyType.Gem, "test", false);
-			await Player(game).AddCurrency(30, CurrencyType.Gold, "test", false);
+			await game.Player.AddCurrency(10, CurrencyType.Gem, "test", false);
+			await game.Player.AddCurrency(30, CurrencyType.Gold, "test", false);
 			var level = game.Game.Services.GetService<IGameRepository>().Levels(1).First();
-			await Player(game).UpdateLevelScore(level, 0, 2);
+			await game.Player.UpdateLevelScore(level, 0, 2);
 			Assert.Equal(new[] { 30, 10, 2 }, Header(game));
 		}
 	}

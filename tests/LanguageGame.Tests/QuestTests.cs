@@ -1,5 +1,4 @@
 using System.Linq;
-using InputHelper;
 using LanguageGame.Data;
 using MenuBuddy;
 using Xunit;
@@ -15,9 +14,8 @@ namespace LanguageGame.Tests
 		private static GameDriver SignIn(int levelsWon = 0, int questsWon = 0)
 		{
 			var game = new GameDriver();
-			game.Click(game.Shown<MainMenuBackgroundScreen>(), "Begin!");
-			game.Gone<MainMenuBackgroundScreen>();
-			var player = Player(game);
+			game.SignIn();
+			var player = game.Player;
 			for (var i = 0; i < questsWon; i++)
 			{
 				player.IncrementQuest().Wait();
@@ -31,18 +29,9 @@ namespace LanguageGame.Tests
 
 		private static IGameRepository Data(GameDriver game) => game.Game.Services.GetService<IGameRepository>();
 
-		private static IPlayerRepository Player(GameDriver game) => game.Game.Services.GetService<IPlayerRepository>();
-
 		private static T Item<T>(WidgetScreen screen, System.Func<T, bool> which = null) => GameDriver.Items(screen.Items).OfType<T>().First(which ?? (x => true));
 
 		private static LevelDotButton Dot(GameDriver game, int index) => Item<LevelDotButton>(game.Screens.FindScreens<QuestScreen>().Single(), x => x.Level.Index == index);
-
-		private static bool ClickAt(GameDriver game, IScreenItem item)
-		{
-			var taken = game.Screens.HandleClick(new ClickEventArgs { Position = item.Rect.Center.ToVector2() });
-			game.Frames(2);
-			return taken;
-		}
 
 		/// <summary>
 		/// Main menu "Play", then "Begin!" on the quest's start text.
@@ -78,7 +67,7 @@ namespace LanguageGame.Tests
 		public void AnOpenLevelWalksTheKnightThereAndOpensItsStartScreenWithItsStarsAndALockedOneDoesNothing()
 		{
 			using var game = SignIn(levelsWon: 2);
-			Player(game).UpdateLevelScore(ShippedGame.Level(1, 1), 0, 2).Wait();
+			game.Player.UpdateLevelScore(ShippedGame.Level(1, 1), 0, 2).Wait();
 			game.Click(game.Shown<MainMenuScreen>(), "Play");
 			var map = game.Shown<QuestScreen>();
 			var knight = Item<KnightCharacterWidget>(map);
@@ -86,12 +75,12 @@ namespace LanguageGame.Tests
 			Assert.Equal(Dot(game, 3).Center.ToPoint(), knight.Position);
 			Assert.Equal(2, GameDriver.Items(Dot(game, 1).Items).OfType<Image>().Count(x => x.Texture.Name == "RewardStarFilled"));
 
-			ClickAt(game, Dot(game, 4));
+			game.Tap(Dot(game, 4));
 			game.Frames(10);
 			Assert.False(knight.IsWalking);
 			Assert.Empty(game.Screens.FindScreens<LevelStartScreen>());
 
-			Assert.True(ClickAt(game, Dot(game, 1)));
+			Assert.True(game.Tap(Dot(game, 1)));
 			Assert.True(knight.IsWalking);
 			var start = game.Shown<LevelStartScreen>();
 			Assert.Equal(Dot(game, 1).Center.ToPoint(), knight.Position);
@@ -104,7 +93,7 @@ namespace LanguageGame.Tests
 		{
 			using var game = SignIn();
 			Play(game);
-			ClickAt(game, Dot(game, 1));
+			game.Tap(Dot(game, 1));
 			game.Click(game.Shown<LevelStartScreen>(), "Woods 1 Lesson Plan");
 
 			var dictionary = game.Shown<DictionaryScreen>();
@@ -122,7 +111,7 @@ namespace LanguageGame.Tests
 		{
 			using var game = SignIn();
 			Assert.DoesNotContain("Quests", GameDriver.Texts(Play(game)));
-			Player(game).IncrementQuest().Wait();
+			game.Player.IncrementQuest().Wait();
 			game.Screens.HandleBackButton();
 
 			game.Click(Play(game), "Quests");
@@ -133,7 +122,7 @@ namespace LanguageGame.Tests
 
 			game.Shown<QuestScreen>();
 			Assert.Equal(1, Dot(game, 4).Level.QuestId);
-			ClickAt(game, Dot(game, 4));
+			game.Tap(Dot(game, 4));
 			Assert.Contains("Woods 4 Lesson Plan", GameDriver.Texts(game.Shown<LevelStartScreen>()));
 		}
 
@@ -179,8 +168,8 @@ namespace LanguageGame.Tests
 		public void AWonQuestKillsTheBossShowsTheEndTextAndNextQuestOpensTheNextMap()
 		{
 			using var game = SignIn(levelsWon: 5);
-			Assert.True(Player(game).IsNextLevelNextQuest().Result);
-			Player(game).IncrementQuest().Wait();
+			Assert.True(game.Player.IsNextLevelNextQuest().Result);
+			game.Player.IncrementQuest().Wait();
 			_ = game.Game.LoadQuestScreen(Data(game).QuestByIndex(1), QuestScreenInteraction.NextQuest, 6);
 			var map = game.Shown<QuestScreen>();
 			var knight = Item<KnightCharacterWidget>(map);
@@ -199,8 +188,8 @@ namespace LanguageGame.Tests
 		public void TheWonGameKillsTheFinalBossShowsTheEndTextAndOkReturnsToTheMainMenu()
 		{
 			using var game = SignIn(levelsWon: 5, questsWon: 1);
-			Assert.True(Player(game).IsNextLevelGameOver().Result);
-			Player(game).IncrementLevel().Wait();
+			Assert.True(game.Player.IsNextLevelGameOver().Result);
+			game.Player.IncrementLevel().Wait();
 			_ = game.Game.LoadQuestScreen(Data(game).QuestByIndex(2), QuestScreenInteraction.GameComplete, 6);
 			var map = game.Shown<QuestScreen>();
 			var knight = Item<KnightCharacterWidget>(map);
