@@ -4,6 +4,7 @@ using LanguageGame.Data;
 using LifeBarBuddy;
 using MatrixExtensions;
 using MenuBuddy;
+using PlayFabBuddy.Economy;
 using ResolutionBuddy;
 using ToastBuddyLib;
 using Xunit;
@@ -69,10 +70,10 @@ namespace LanguageGame.Tests
 		/// </summary>
 		static void Buy(GameDriver game, ItemType item)
 		{
-			var currency = item.ToString().EndsWith("Potion") ? CurrencyType.Gold : CurrencyType.Gem;
-			var cost = currency == CurrencyType.Gold ? 100 : 10;
-			game.Player.AddCurrency(cost, currency, "test", false).Wait();
-			Assert.True(string.IsNullOrEmpty(game.Player.BuyItem(item, cost, currency).Result));
+			var storeItem = game.Game.Services.GetService<IPlayFabEconomyService>().GetStoreItems().Result.First(x => x.ItemId == item.ToString());
+			var cost = new ItemCost { Item = storeItem.ItemId, Currency = storeItem.Currency, Cost = storeItem.Cost };
+			game.Player.AddCurrency(cost.Cost, cost.CurrencyType, "test", false).Wait();
+			Assert.True(string.IsNullOrEmpty(game.Player.BuyItem(item, cost.Cost, cost.CurrencyType).Result));
 		}
 
 		static int Stock(GameDriver game, ItemType item) => game.Player.InventoryItemStock(item).Result;
