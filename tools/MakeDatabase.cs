@@ -30,7 +30,7 @@ var quests = new[]
 		Index = 1, Name = "Whispering Woods", Level = "Woods",
 		Start = "Goblins have stolen the words of the forest!", End = "The woods are safe again. On to the mountains!",
 		Topics = new[] { "Greetings", "Animals", "Colors", "Numbers", "Family", "Food" },
-		Positions = new[] { new Point(160, 560), new Point(380, 440), new Point(600, 560), new Point(820, 420), new Point(1000, 420), new Point(1140, 340) },
+		Positions = new[] { new Point(240, 840), new Point(570, 660), new Point(900, 840), new Point(1230, 630), new Point(1500, 630), new Point(1710, 510) },
 		Monsters = new[] { new[] { goblin }, new[] { goblin, bat }, new[] { bat, bat, goblin }, new[] { skeleton, goblin }, new[] { skeleton, bat, goblin }, new[] { orc } }
 	},
 	new
@@ -38,7 +38,7 @@ var quests = new[]
 		Index = 2, Name = "Dragon Peak", Level = "Peak",
 		Start = "A dragon guards the last words on the peak.", End = "The dragon is beaten and every word is free!",
 		Topics = new[] { "Body", "Clothes", "House", "Weather", "Places", "Verbs" },
-		Positions = new[] { new Point(140, 340), new Point(360, 460), new Point(560, 340), new Point(760, 340), new Point(960, 480), new Point(1120, 600) },
+		Positions = new[] { new Point(210, 510), new Point(540, 690), new Point(840, 510), new Point(1140, 510), new Point(1440, 720), new Point(1680, 900) },
 		Monsters = new[] { new[] { skeleton, bat }, new[] { bat, bat, bat }, new[] { skeleton, skeleton }, new[] { goblin, skeleton, bat }, new[] { skeleton, skeleton, goblin }, new[] { dragon } }
 	}
 };

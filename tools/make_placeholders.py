@@ -6,7 +6,7 @@ Run: python3 tools/make_placeholders.py   (add a name to ASSETS with one line)""
 import hashlib, os, struct
 
 CONTENT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "002_LanguageGame", "Content")
-SIZES = {"icon": (64, 64), "picture": (256, 256), "screen": (1280, 720)}
+SIZES = {"icon": (64, 64), "picture": (256, 256), "screen": (1920, 1080)}
 
 # Asset names as the code passes them to Content.Load, and their kind: icon, picture, screen or sound.
 ASSETS = [

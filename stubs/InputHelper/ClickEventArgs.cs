@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 namespace InputHelper
 {
 	/// <summary>
-	/// One click (or tap) at a point of the 1280x720 game screen.
+	/// One click (or tap) at a point of the 1920x1080 game screen.
 	/// </summary>
 	public class ClickEventArgs : EventArgs
 	{

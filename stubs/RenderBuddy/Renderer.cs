@@ -4,6 +4,7 @@ using CameraBuddy;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using ResolutionBuddy;
 
 namespace RenderBuddy
 {
@@ -70,7 +71,7 @@ namespace RenderBuddy
 	}
 
 	/// <summary>
-	/// A plain renderer: SpriteBatch drawing with the camera's matrix; the lights are kept but not drawn.
+	/// A plain renderer: SpriteBatch drawing with the camera's matrix, scaled from the game screen to the window; the lights are kept but not drawn.
 	/// </summary>
 	public class Renderer : IRenderer
 	{
@@ -109,7 +110,7 @@ namespace RenderBuddy
 
 		public void SpriteBatchBeginNoEffect(BlendState blendState, Matrix translation, SpriteSortMode sortMode)
 		{
-			SpriteBatch.Begin(sortMode, blendState, null, null, null, null, translation);
+			SpriteBatch.Begin(sortMode, blendState, null, null, null, null, translation * Resolution.TransformationMatrix());
 		}
 
 		public void SpriteBatchEnd()

@@ -1,10 +1,10 @@
-// Stand-in for the ResolutionBuddy library: the game draws on a 1280x720 screen, scaled to the window. Written from the project's call sites.
+// Stand-in for the ResolutionBuddy library: the game draws on a 1920x1080 screen, scaled to the window that the device has. Written from the project's call sites.
 using Microsoft.Xna.Framework;
 
 namespace ResolutionBuddy
 {
 	/// <summary>
-	/// The 1280x720 game screen and the matrix that fits it to the window.
+	/// The 1920x1080 game screen and the matrix that fits it to the window.
 	/// </summary>
 	public static class Resolution
 	{
@@ -13,29 +13,23 @@ namespace ResolutionBuddy
 		/// <summary>
 		/// The whole game screen.
 		/// </summary>
-		public static Rectangle ScreenArea { get; } = new Rectangle(0, 0, 1280, 720);
+		public static Rectangle ScreenArea { get; } = new Rectangle(0, 0, 1920, 1080);
 
 		/// <summary>
 		/// The part of the screen that is safe for text and buttons (a 5% margin).
 		/// </summary>
-		public static Rectangle TitleSafeArea { get; } = new Rectangle(64, 36, 1152, 648);
+		public static Rectangle TitleSafeArea { get; } = new Rectangle(96, 54, 1728, 972);
 
 		/// <summary>
-		/// Asks for a 1280x720 window. Call it from the game's constructor (or later; the change is applied then).
+		/// Keeps the graphics device manager, whose window (the device's screen) the game screen is scaled to. The window keeps its size.
 		/// </summary>
 		public static void Init(GraphicsDeviceManager graphics)
 		{
 			_graphics = graphics;
-			graphics.PreferredBackBufferWidth = ScreenArea.Width;
-			graphics.PreferredBackBufferHeight = ScreenArea.Height;
-			if (graphics.GraphicsDevice != null)
-			{
-				graphics.ApplyChanges();
-			}
 		}
 
 		/// <summary>
-		/// Scales the game screen to the back buffer: identity when the window is 1280x720.
+		/// Scales the game screen to the back buffer (the window).
 		/// </summary>
 		public static Matrix TransformationMatrix()
 		{

@@ -18,7 +18,7 @@ namespace LanguageGame.Tests
 			Assert.Equal(new[] { "Whispering Woods" }, Game.AvailableQuests(1).Select(x => x.Name));
 			Assert.Equal(new[] { "Dragon Peak" }, Game.UnavailableQuests(1).Select(x => x.Name));
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Game.Levels(quest.Id.Value).Select(x => x.Index));
-			Assert.Equal(new Microsoft.Xna.Framework.Point(760, 340), level.PositionPoint);
+			Assert.Equal(new Microsoft.Xna.Framework.Point(1140, 510), level.PositionPoint);
 			Assert.Equal("Peak 6", Game.BossLevel(quest.Id.Value).Name);
 			Assert.Equal(new[] { "Goblin", "Skeleton", "Bat" }, Game.LevelMonsters(level.Id.Value).Select(x => Game.Monster(x.MonsterId).Name));
 			Assert.Equal("Goblin", Game.FirstMonster(level.Id.Value).Name);

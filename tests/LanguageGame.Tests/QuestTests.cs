@@ -55,12 +55,13 @@ namespace LanguageGame.Tests
 			var start = game.Shown<QuestStartScreen>();
 			Assert.False(knight.IsWalking);
 			Assert.Equal(Dot(game, 1).Center.ToPoint(), knight.Position);
-			Assert.Equal("Whispering Woods|Goblins have stolen the words of the|forest!|Begin!", string.Join("|", GameDriver.Texts(start)));
+			Assert.Equal("Whispering Woods|Goblins have stolen the words of the forest!|Begin!", string.Join("|", GameDriver.Texts(start)));
 			game.Click(start, "Begin!");
 			game.Gone<QuestStartScreen>();
 
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, GameDriver.Items(map.Items).OfType<LevelDotButton>().Select(x => x.Level.Index));
 			Assert.Equal(6, GameDriver.Items(map.Items).OfType<EnemyCharacterWidget>().Count());
+			Assert.All(GameDriver.Items(map.Items).Where(x => x is LevelDotButton || x is EnemyCharacterWidget || x is KnightCharacterWidget), x => Assert.True(ResolutionBuddy.Resolution.ScreenArea.Contains(x.Rect)));
 		}
 
 		[Fact]
@@ -178,7 +179,7 @@ namespace LanguageGame.Tests
 
 			var end = game.Shown<QuestStartScreen>();
 			Assert.Equal("Dead", Item<EnemyCharacterWidget>(map).CurrentAnimation);
-			Assert.Equal("Whispering Woods|The woods are safe again. On to the|mountains!|Next Quest!", string.Join("|", GameDriver.Texts(end)));
+			Assert.Equal("Whispering Woods|The woods are safe again. On to the mountains!|Next Quest!", string.Join("|", GameDriver.Texts(end)));
 			game.Click(end, "Next Quest!");
 			game.Until(() => game.Screens.FindScreens<QuestStartScreen>().Any(x => GameDriver.Texts(x).Contains("Dragon Peak")), "the next quest's start");
 			Assert.Equal(2, Dot(game, 1).Level.QuestId);
