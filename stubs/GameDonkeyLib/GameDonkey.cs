@@ -1,6 +1,5 @@
 // Stand-in for the GameDonkeyLib library (the character engine): a plain engine that holds the characters, runs their clocks and draws each as a rectangle. Written from the project's call sites.
 using System.Collections.Generic;
-using CameraBuddy;
 using FilenameBuddy;
 using GameTimer;
 using Microsoft.Xna.Framework;
@@ -167,14 +166,10 @@ namespace GameDonkeyLib
 		}
 
 		/// <summary>
-		/// The camera follows no one; forced to the screen, it zooms out to show the whole world.
+		/// The camera is fixed: nothing to follow.
 		/// </summary>
 		public void UpdateCameraMatrix(bool forceToScreen)
 		{
-			if (forceToScreen)
-			{
-				(Renderer.Camera as Camera)?.ZoomOut(WorldBoundaries);
-			}
 		}
 
 		public Matrix GetCameraMatrix()
