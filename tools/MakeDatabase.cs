@@ -30,7 +30,7 @@ var quests = new[]
 		Index = 1, Name = "Whispering Woods", Level = "Woods",
 		Start = "Goblins have stolen the words of the forest!", End = "The woods are safe again. On to the mountains!",
 		Topics = new[] { "Greetings", "Animals", "Colors", "Numbers", "Family", "Food" },
-		Positions = new[] { new Point(240, 840), new Point(570, 660), new Point(900, 840), new Point(1230, 630), new Point(1500, 630), new Point(1710, 510) },
+		Positions = new[] { new Point(240, 840), new Point(570, 660), new Point(900, 840), new Point(1230, 630), new Point(1500, 630), new Point(1680, 510) },
 		Monsters = new[] { new[] { goblin }, new[] { goblin, bat }, new[] { bat, bat, goblin }, new[] { skeleton, goblin }, new[] { skeleton, bat, goblin }, new[] { orc } }
 	},
 	new
