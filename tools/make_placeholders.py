@@ -1,22 +1,24 @@
 #!/usr/bin/env python3
 """Writes blank placeholder content for the game as MonoGame 3.8 DesktopGL .xnb files
-under 002_LanguageGame/Content/: a texture is one flat colour picked from a hash of its name,
+under 002_LanguageGame/Content/: a texture is one flat colour picked from a hash of its name
+(an "inset" one, drawn by its screens larger than its place as the real art is, keeps a clear border),
 a sound is 0.1 s of silence. Files are LZ4-compressed so they stay tiny.
 Run: python3 tools/make_placeholders.py   (add a name to ASSETS with one line)"""
 import hashlib, os, struct
 
 CONTENT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "002_LanguageGame", "Content")
-SIZES = {"icon": (64, 64), "picture": (256, 256), "screen": (1920, 1080)}
+SIZES = {"icon": (64, 64), "inset": (64, 64), "picture": (256, 256), "plaque": (128, 96), "screen": (1920, 1080)}
+INSET = 10
 
-# Asset names as the code passes them to Content.Load, and their kind: icon, picture, screen or sound.
+# Asset names as the code passes them to Content.Load, and their kind: icon, inset, picture, plaque, screen or sound.
 ASSETS = [
 	("QuestMap1", "screen"), ("QuestMap2", "screen"), ("BattleBackground1", "screen"), ("BattleBackground2", "screen"),
-	("MainMenuParty", "picture"), ("DefeatedParty", "picture"), ("Paper", "picture"), ("PlaqueBlueSmall", "picture"),
+	("MainMenuParty", "picture"), ("DefeatedParty", "picture"), ("Paper", "picture"), ("PlaqueBlueSmall", "plaque"),
 	("BluePlank", "picture"), ("GreenPlank", "picture"), ("OrangePlank", "picture"), ("LabelPlankBlue", "picture"),
 	("LabelPlankGreen", "picture"), ("PlankBackground", "picture"), ("PlainPlankBackground", "picture"),
 	("TreasureChest", "picture"), ("TreasureChestGray", "picture"),
-	("LockShadow", "icon"), ("GreenCheck", "icon"), ("Coin", "icon"), ("GoldSmall", "icon"), ("GoldMedium", "icon"),
-	("GoldLarge", "icon"), ("GoldHuge", "icon"), ("SmallGems", "icon"), ("SingleGold", "icon"), ("SingleGem", "icon"),
+	("LockShadow", "icon"), ("GreenCheck", "icon"), ("Coin", "icon"), ("GoldSmall", "inset"), ("GoldMedium", "inset"),
+	("GoldLarge", "inset"), ("GoldHuge", "inset"), ("SmallGems", "inset"), ("SingleGold", "icon"), ("SingleGem", "icon"),
 	("RewardStarEmpty", "icon"), ("RewardStarFilled", "icon"), ("QuestsIcon", "icon"), ("IconBackgroundYellow", "icon"),
 	("SwordIcon", "icon"), ("BowIcon", "icon"), ("FireballIcon", "icon"), ("PotionIcon", "icon"),
 	("FlameSwordIcon", "icon"), ("TripleBowIcon", "icon"), ("HeartUp", "icon"),
@@ -90,7 +92,9 @@ def xnb(reader, body):
 def texture(name, kind):
 	w, h = SIZES[kind]
 	r, g, b = hashlib.md5(name.encode()).digest()[:3]
-	pixels = bytes([r, g, b, 255]) * (w * h)
+	inset = INSET if kind == "inset" else 0
+	row = bytes(4 * inset) + bytes([r, g, b, 255]) * (w - 2 * inset) + bytes(4 * inset)
+	pixels = bytes(4 * w * inset) + row * (h - 2 * inset) + bytes(4 * w * inset)
 	# SurfaceFormat.Color (0), width, height, one mip level
 	return xnb("Texture2DReader", struct.pack("<iIIII", 0, w, h, 1, len(pixels)) + pixels)
 
