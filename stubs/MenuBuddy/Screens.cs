@@ -86,7 +86,7 @@ namespace MenuBuddy
 	}
 
 	/// <summary>
-	/// A screen of items (images, labels, layouts, buttons), drawn in Layer order and faded with its transition.
+	/// A screen of items (images, labels, layouts, buttons), drawn in Layer order over its backdrops and faded with its transition.
 	/// </summary>
 	public class WidgetScreen : IWidgetScreen, IDisposable
 	{
@@ -182,7 +182,7 @@ namespace MenuBuddy
 		public virtual void Draw(GameTime gameTime)
 		{
 			ScreenManager.SpriteBatchBegin();
-			foreach (var item in _items.OrderBy(i => i.Layer).ToList())
+			foreach (var item in _items.OrderBy(i => i is BackgroundImage ? 0 : 1).ThenBy(i => i.Layer).ToList())
 			{
 				item.Draw(this, _clock);
 			}
