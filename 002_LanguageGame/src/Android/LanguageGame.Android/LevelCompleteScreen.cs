@@ -72,7 +72,7 @@ namespace LanguageGame
             }
             table.AddItem(rewards);
 
-            table.AddItem(new Shim(0, 32));
+            table.AddItem(new Shim(0, 96));
 
             var continueButton = new PlankButton("GreenPlank", "Continue", this, TransitionWipeType.FlyIn, true, true);
             continueButton.OnClick += OnContinue;
