@@ -1,5 +1,6 @@
 // Stand-in for the GameDonkeyLib library (the character engine): a plain engine that holds the characters, runs their clocks and draws each as a rectangle. Written from the project's call sites.
 using System.Collections.Generic;
+using CameraBuddy;
 using FilenameBuddy;
 using GameTimer;
 using Microsoft.Xna.Framework;
@@ -102,7 +103,7 @@ namespace GameDonkeyLib
 
 	/// <summary>
 	/// The engine: games derive from it and make their own player queues.
-	/// Characters are drawn as rectangles in their queue's colour centred on their positions, through the renderer's camera.
+	/// Characters are drawn as rectangles in their queue's colour standing on their positions, through the renderer's camera.
 	/// </summary>
 	public abstract class GameDonkey : IGameDonkey
 	{
@@ -166,10 +167,14 @@ namespace GameDonkeyLib
 		}
 
 		/// <summary>
-		/// The camera is fixed: nothing to follow.
+		/// The camera follows no one; forced to the screen, it zooms out to show the whole world.
 		/// </summary>
 		public void UpdateCameraMatrix(bool forceToScreen)
 		{
+			if (forceToScreen)
+			{
+				(Renderer.Camera as Camera)?.ZoomOut(WorldBoundaries);
+			}
 		}
 
 		public Matrix GetCameraMatrix()
@@ -185,7 +190,7 @@ namespace GameDonkeyLib
 			foreach (var player in _players)
 			{
 				var position = player.Character.Position;
-				Renderer.SpriteBatch.Draw(_pixel, new Rectangle((int)position.X - 64, (int)position.Y - 128, 128, 256), player.PlayerColor);
+				Renderer.SpriteBatch.Draw(_pixel, new Rectangle((int)position.X - 64, (int)position.Y - 256, 128, 256), player.PlayerColor);
 			}
 			ParticleEngine.Render(Renderer.SpriteBatch);
 			Renderer.SpriteBatchEnd();

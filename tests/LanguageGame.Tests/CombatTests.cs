@@ -87,7 +87,9 @@ namespace LanguageGame.Tests
 		{
 			using var game = new GameDriver();
 			var combat = Fight(game, 1, 3);
-			game.Shown<ActionSelectionScreen>();
+			var actions = game.Shown<ActionSelectionScreen>();
+			var title = GameDriver.Items(actions.Items).OfType<Label>().Single(x => x.Text == "Select an action");
+			Assert.All(GameDriver.Items(actions.Items).OfType<StackLayoutButton>(), x => Assert.True(Resolution.ScreenArea.Contains(x.Rect) && !x.Rect.Intersects(title.Rect)));
 
 			var fight = combat.Combat;
 			Assert.Equal(new float[] { 300, 200, 200 }, Health(fight.Players));
