@@ -158,6 +158,9 @@ namespace LanguageGame.Tests
 			game.Click(game.Shown<CounterAttackSelectScreen>(), BaseItem.CreateItem(item).Name);
 			if (item != ItemType.ManaPotion)
 			{
+				// a counter-attack's target can't be cancelled, not even with the back key
+				game.Shown<TargetSelectScreen>();
+				Assert.True(game.Screens.HandleBackButton());
 				Target(game);
 			}
 

@@ -35,6 +35,21 @@ namespace LanguageGame.Tests
 		}
 
 		[Fact]
+		public void WithoutAnAnalyticsServiceTheMainMenuTheMapAndTheLevelStartStillLoad()
+		{
+			using var game = new GameDriver();
+			game.SignIn();
+			game.Game.Services.RemoveService(typeof(Elvizo.Analytics.IAnalytics));
+
+			_ = game.Game.LoadMainMenu();
+			game.Click(game.Shown<MainMenuScreen>(), "Play");
+			game.Click(game.Shown<QuestStartScreen>(), "Begin!");
+			var map = game.Shown<QuestScreen>();
+			game.Tap(GameDriver.Items(map.Items).OfType<LevelDotButton>().First());
+			Assert.Contains("Battle!", GameDriver.Texts(game.Shown<LevelStartScreen>()));
+		}
+
+		[Fact]
 		public void BackKeyOnTheMainMenuLeavesTheGame()
 		{
 			using var game = new GameDriver();

@@ -73,6 +73,8 @@ namespace LanguageGame.Tests
 			var menu = game.SignIn();
 			Assert.Null(Find<DailyRewardButton>(menu));
 			menu = Revisit(game, menu);
+			var threads = new System.Collections.Generic.List<int>();
+			game.Player.OnCurrencyAdded += (obj, e) => threads.Add(Environment.CurrentManagedThreadId);
 
 			Assert.True(game.Tap(Find<DailyRewardButton>(menu)));
 			var board = game.Shown<DailyBonusScreen>();
@@ -84,6 +86,7 @@ namespace LanguageGame.Tests
 			game.Click(box, answer);
 			game.Gone<DailyBonusScreen>();
 			game.Until(() => Header(game)[0] == gold, "the header's gold");
+			Assert.Equal(new[] { Environment.CurrentManagedThreadId }, threads);
 			Assert.Equal(gold, await game.Player.Gold());
 			Assert.Equal(videos, game.Ads.RewardedVideosShown);
 			Assert.Equal("TreasureChestGray", Find<DailyRewardButton>(menu).Items.OfType<Image>().First().Texture.Name);
@@ -94,6 +97,11 @@ namespace LanguageGame.Tests
 			game.Click(board, "Check Back Tomorrow");
 			game.Gone<DailyBonusScreen>();
 			Assert.Equal(gold, await game.Player.Gold());
+
+			// a chest shown gray while the next day's reward is collected
+			menu = Revisit(game, menu);
+			game.Game.Services.GetService<IRewardsRepository>().ClaimDailyReward(DateTime.Today.AddDays(1));
+			Assert.Equal("TreasureChestGray", Find<DailyRewardButton>(menu).Items.OfType<Image>().First().Texture.Name);
 		}
 
 		[Fact]

@@ -90,7 +90,7 @@ namespace LanguageGame
             _playerRepo = ScreenManager.Game.Services.GetService<Data.IPlayerRepository>();
             _gameRepo = ScreenManager.Game.Services.GetService<Data.IGameRepository>();
 
-            await ScreenManager.Game.Services.GetService<Elvizo.Analytics.IAnalytics>()?.Screen(ScreenName, null);
+            await (ScreenManager.Game.Services.GetService<Elvizo.Analytics.IAnalytics>()?.Screen(ScreenName, null) ?? Task.CompletedTask);
 
             int currentLevel = await _playerRepo.CurrentLevelIndex();
             if (-1 >= CurrentKnightLevelIndex)

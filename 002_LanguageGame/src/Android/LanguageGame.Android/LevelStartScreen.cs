@@ -57,7 +57,7 @@ namespace LanguageGame
             _gameRepo = ScreenManager.Game.Services.GetService<IGameRepository>();
             _playerRepo = ScreenManager.Game.Services.GetService<IPlayerRepository>();
 
-            await ScreenManager.Game.Services.GetService<IAnalytics>()?.Screen(ScreenName);
+            await (ScreenManager.Game.Services.GetService<IAnalytics>()?.Screen(ScreenName) ?? Task.CompletedTask);
 
             var numStars = await _playerRepo.LevelScore(_level);
 

@@ -68,7 +68,7 @@ namespace LanguageGame
             _auth = ScreenManager.Game.Services.GetService<IPlayFabAuthService>();
             _rewards = ScreenManager.Game.Services.GetService<IRewardsRepository>();
 
-            await ScreenManager.Game.Services.GetService<Elvizo.Analytics.IAnalytics>()?.Screen(ScreenName);
+            await (ScreenManager.Game.Services.GetService<Elvizo.Analytics.IAnalytics>()?.Screen(ScreenName) ?? Task.CompletedTask);
 
 
             // Add Title

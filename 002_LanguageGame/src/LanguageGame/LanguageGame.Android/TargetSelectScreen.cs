@@ -91,8 +91,11 @@ namespace LanguageGame
 
 		public override bool OnBackButton()
 		{
-			ExitScreen();
-			CancelButton_OnClick(this, new ClickEventArgs());
+			if (CurrentAction.CanCancelTargetting)
+			{
+				ExitScreen();
+				CancelButton_OnClick(this, new ClickEventArgs());
+			}
 			return true;
 		}
 	}

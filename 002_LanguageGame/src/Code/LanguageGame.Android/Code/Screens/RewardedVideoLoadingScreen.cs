@@ -67,6 +67,7 @@ namespace LanguageGame
 		{
 			base.UnloadContent();
 
+			_adManager.OnVideoReward -= OnVideoComplete;
 			AudioManager.Pause(false);
 		}
 
@@ -79,14 +80,14 @@ namespace LanguageGame
 			hasResult = true;
 		}
 
-		public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
+		public override async void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
 		{
 			base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
 			if(IsActive && !IsExiting && hasResult)
 			{
-                Task.Run(() => CollectRewardAndExit());
                 hasResult = false;
+                await CollectRewardAndExit();
 			}
 		}
 

@@ -93,7 +93,7 @@ namespace LanguageGame
             _treasureChest.Texture = _screen.Content.Load<Texture2D>(rewardAvailable ? "TreasureChest" : "TreasureChestGray");
             _treasureChest.AlwaysPulsate = rewardAvailable;
 
-            _particleEffect.Stop();
+            _particleEffect?.Stop();
         }
     }
 }
