@@ -30,7 +30,7 @@ namespace LanguageGame.Tests
 		[Fact]
 		public void OnlyTheLastQuestsBossIsTheFinalBoss()
 		{
-			var finalQuestId = Game.FinalBossLevel().Id.Value;
+			var finalQuestId = Game.FinalBossQuest().Id.Value;
 
 			Assert.True(Game.IsFinalBossLevel(Level(2, 6)));
 			Assert.True(Game.IsBossLevel(Level(1, 6)));

@@ -334,10 +334,10 @@ namespace LanguageGame.Data
                 string currentQuestIndexStr;
                 if (data.TryGetValue(CurrentQuestIndexKey, out currentQuestIndexStr))
                 {
-                    int nextDayIndex;
-                    if (int.TryParse(currentQuestIndexStr, out nextDayIndex))
+                    int currentQuestIndex;
+                    if (int.TryParse(currentQuestIndexStr, out currentQuestIndex))
                     {
-                        return nextDayIndex;
+                        return currentQuestIndex;
                     }
                 }
             }
@@ -364,10 +364,10 @@ namespace LanguageGame.Data
                 string currentLevelIndexStr;
                 if (data.TryGetValue(CurrentLevelIndexKey, out currentLevelIndexStr))
                 {
-                    int nextDayIndex;
-                    if (int.TryParse(currentLevelIndexStr, out nextDayIndex))
+                    int currentLevelIndex;
+                    if (int.TryParse(currentLevelIndexStr, out currentLevelIndex))
                     {
-                        return nextDayIndex;
+                        return currentLevelIndex;
                     }
                 }
             }
@@ -375,9 +375,9 @@ namespace LanguageGame.Data
             return 1;
         }
 
-        public async Task CurrentLevelIndex(int currentQuestIndex)
+        public async Task CurrentLevelIndex(int currentLevelIndex)
         {
-            await UserDataService.SetUserData(new Dictionary<string, string> { { CurrentLevelIndexKey, currentQuestIndex.ToString() } });
+            await UserDataService.SetUserData(new Dictionary<string, string> { { CurrentLevelIndexKey, currentLevelIndex.ToString() } });
         }
 
         public async Task<bool> IsFirstLevelOfQuest()
@@ -388,7 +388,7 @@ namespace LanguageGame.Data
 
         public async Task<bool> IsNextLevelGameOver()
         {
-            Quest lastQuest = this.GameRepository.FinalBossLevel();
+            Quest lastQuest = this.GameRepository.FinalBossQuest();
             if (await CurrentQuestIndex() == lastQuest.Index)
             {
                 Level lastLevel = this.GameRepository.BossLevel(lastQuest.Id.Value);

@@ -117,12 +117,12 @@ namespace LanguageGame.Data
 			}
 		}
 
-		public void DeleteLanguage (Language Language)
+		public void DeleteLanguage (Language language)
 		{
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					connection.Delete (Language);
+					connection.Delete (language);
 				}
 			}
 		}
@@ -166,8 +166,8 @@ namespace LanguageGame.Data
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					foreach (var levelLanguageResources in level.LevelLanguageResources) {
-						connection.GetChildren (levelLanguageResources);
+					foreach (var levelLanguageResource in level.LevelLanguageResources) {
+						connection.GetChildren (levelLanguageResource);
 					}
 				}
 			}
@@ -348,22 +348,22 @@ namespace LanguageGame.Data
 			}
 		}	
 
-		public void SaveLanguage (Language Language)
+		public void SaveLanguage (Language language)
 		{
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					InsertOrReplace (Language, connection);
+					InsertOrReplace (language, connection);
 				}
 			}
 		}	
 
-		public void SaveLanguages (IEnumerable<Language> Languages)
+		public void SaveLanguages (IEnumerable<Language> languages)
 		{
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					foreach (var language in Languages) {
+					foreach (var language in languages) {
 						InsertOrReplace (language, connection);
 					}
 				}
@@ -601,7 +601,7 @@ namespace LanguageGame.Data
 			return connection.Query<Level> ("select * from Levels where QuestId = ?", questId).OrderBy (x => x.Index).ToList();
 		}
 
-		public Quest FinalBossLevel()
+		public Quest FinalBossQuest()
 		{
 			lock (locker)
 			{
@@ -660,7 +660,7 @@ namespace LanguageGame.Data
 
 		public bool IsFinalBossLevel(Level level)
 		{
-			return IsBossLevel(level) && FinalBossLevel ().Id.Value == level.QuestId;
+			return IsBossLevel(level) && FinalBossQuest ().Id.Value == level.QuestId;
 		}
 
 		public bool IsBossLevel(Level level)
@@ -678,22 +678,22 @@ namespace LanguageGame.Data
 			}
 		}
 
-		public List<Quest> AvailableQuests(int currentQuestId)
+		public List<Quest> AvailableQuests(int currentQuestIndex)
 		{
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					return connection.Table<Quest> ().Where (x => x.Index <= currentQuestId).OrderBy (x => x.Index).ToList();
+					return connection.Table<Quest> ().Where (x => x.Index <= currentQuestIndex).OrderBy (x => x.Index).ToList();
 				}
 			}
 		}
 
-		public List<Quest> UnavailableQuests(int currentQuestId)
+		public List<Quest> UnavailableQuests(int currentQuestIndex)
 		{
 			lock (locker)
 			{
 				using (var connection = SQLiteConnectionHelper.GetConnection (DatabaseName, LocalDatabase)) {
-					return connection.Table<Quest> ().Where (x => x.Index > currentQuestId).OrderBy (x => x.Index).ToList();
+					return connection.Table<Quest> ().Where (x => x.Index > currentQuestIndex).OrderBy (x => x.Index).ToList();
 				}
 			}
 		}

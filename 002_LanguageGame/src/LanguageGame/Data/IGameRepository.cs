@@ -57,8 +57,8 @@ namespace LanguageGame.Data
         void SaveMonsters(IEnumerable<Monster> monsters);
         void SaveLanguageResource(LanguageResource languageResource);
         void SaveLanguageResources(IEnumerable<LanguageResource> languageResources);
-        void SaveLanguage(Language Language);
-        void SaveLanguages(IEnumerable<Language> Languages);
+        void SaveLanguage(Language language);
+        void SaveLanguages(IEnumerable<Language> languages);
         void SaveLevelMonster(LevelMonster levelMonster);
         void SaveLevelMonsters(IEnumerable<LevelMonster> levelMonsters);
         void SaveLevelLanguageResource(LevelLanguageResource levelLanguageResource);
@@ -77,15 +77,15 @@ namespace LanguageGame.Data
         List<LanguageResource> LanguageResources(int levelId, int languageId);
         List<LevelMonster> LevelMonsters(int levelId);
         string GetLevelText(int levelId);
-        Quest FinalBossLevel();
+        Quest FinalBossQuest();
         Level BossLevel(int questId);
         bool IsFinalBossLevel(Level level);
         bool IsBossLevel(Level level);
         List<LanguageResource> BossLanguageResources(int questId, int languageId);
         List<LanguageResource> FinalBossLanguageResources(int languageId);
         List<Quest> AllQuests();
-        List<Quest> AvailableQuests(int currentQuestId);
-        List<Quest> UnavailableQuests(int currentQuestId);
+        List<Quest> AvailableQuests(int currentQuestIndex);
+        List<Quest> UnavailableQuests(int currentQuestIndex);
         #endregion
     }
 }

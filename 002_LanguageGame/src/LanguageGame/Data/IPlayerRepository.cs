@@ -48,7 +48,7 @@ namespace LanguageGame.Data
         Task<int> CurrentQuestIndex();
         Task CurrentQuestIndex(int currentQuestIndex);
         Task<int> CurrentLevelIndex();
-        Task CurrentLevelIndex(int currentQuestIndex);
+        Task CurrentLevelIndex(int currentLevelIndex);
         Task<bool> IsFirstLevelOfQuest();
         Task<bool> IsNextLevelGameOver();
         Task<bool> IsNextLevelNextQuest();
