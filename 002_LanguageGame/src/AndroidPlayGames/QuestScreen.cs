@@ -489,7 +489,7 @@ namespace LanguageGame
             };
             font.LoadContent(Content, StyleSheet.MediumFontResource, true, StyleSheet.MediumFontSize);
 
-            var highAllLabel = new PaddedLayout(0, 0, 10, 0, new Label("Quests", font, null)
+            var questsLabel = new PaddedLayout(0, 0, 10, 0, new Label("Quests", font, null)
             {
                 Scale = 0.5f,
                 Horizontal = HorizontalAlignment.Centered,
@@ -500,7 +500,7 @@ namespace LanguageGame
                 Vertical = VerticalAlignment.Centered,
                 TransitionObject = new WipeTransitionObject(TransitionWipeType.LeftIn)
             };
-            button.AddItem(highAllLabel);
+            button.AddItem(questsLabel);
 
             button.OnClick += OnClickSelectQuest;
 

@@ -164,7 +164,7 @@ namespace LanguageGame
         public IScreenItem AddBattleButton()
         {
             var returnValue = new PlankButton("GreenPlank", "Retry", this, TransitionWipeType.FlyIn, true, true);
-            returnValue.OnClick += OnRetry;   // done
+            returnValue.OnClick += OnRetry;
             return returnValue;
         }
 
@@ -173,7 +173,7 @@ namespace LanguageGame
         /// </summary>
         void AddDefeatedParty()
         {
-            var tpleDefeated = new Image(Content.Load<Texture2D>("DefeatedParty"))
+            var defeatedParty = new Image(Content.Load<Texture2D>("DefeatedParty"))
             {
                 TransitionObject = new WipeTransitionObject(TransitionWipeType.FlyIn),
                 Position = new Point(ResolutionBuddy.Resolution.ScreenArea.Center.X, ResolutionBuddy.Resolution.ScreenArea.Center.Y + 128),
@@ -182,7 +182,7 @@ namespace LanguageGame
                 Size = new Vector2(700),
                 FillRect = true
             };
-            AddItem(tpleDefeated);
+            AddItem(defeatedParty);
         }
 
         /// <summary>

@@ -94,9 +94,9 @@ namespace LanguageGame
 
             verticalStack.AddItem(new Shim(0, 160));
 
-            // panks
-            var panks = new PlankBackground(this, verticalStack.Rect.Height, TransitionWipeType.FlyIn, "PlankBackground");
-            AddItem(panks);
+            // planks
+            var planks = new PlankBackground(this, verticalStack.Rect.Height, TransitionWipeType.FlyIn, "PlankBackground");
+            AddItem(planks);
 
 
             // Done button
@@ -207,19 +207,19 @@ namespace LanguageGame
 
             var numStars = await _playerRepo.TotalStars();
 
-            bool hasEnoughForBoss = isBossLevel && numStars < _level.GateAmount;
+            bool notEnoughForBoss = isBossLevel && numStars < _level.GateAmount;
 
-            PlankButton returnValue = new PlankButton("GreenPlank", hasEnoughForBoss ? $"You need {_level.GateAmount - numStars} more stars" : $"Battle!", this, TransitionWipeType.FlyIn, true, true);
+            PlankButton returnValue = new PlankButton("GreenPlank", notEnoughForBoss ? $"You need {_level.GateAmount - numStars} more stars" : $"Battle!", this, TransitionWipeType.FlyIn, true, true);
 
             returnValue.IsQuiet = true;
 
-            if (hasEnoughForBoss)
+            if (notEnoughForBoss)
             {
-                returnValue.OnClick += OnExit;   // done
+                returnValue.OnClick += OnExit;
             }
             else
             {
-                returnValue.OnClick += OnClickBattle;   // done
+                returnValue.OnClick += OnClickBattle;
             }
 
             return returnValue;

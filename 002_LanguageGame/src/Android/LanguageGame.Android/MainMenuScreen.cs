@@ -72,10 +72,10 @@ namespace LanguageGame
 
 
             // Add Title
-            var title2 = AddTitle();
+            var title = AddTitle();
 
 
-            AddLanguageButton(title2);
+            AddLanguageButton(title);
 
             // Bottom menu layout
             bottomLayout = new RelativeLayout()
@@ -154,15 +154,15 @@ namespace LanguageGame
         /// <summary>
         /// MEthod to add the language button
         /// </summary>
-        /// <param name="title2"></param>
-        void AddLanguageButton(IWidget title2)
+        /// <param name="title"></param>
+        void AddLanguageButton(IWidget title)
         {
             var languageButton = new RelativeLayoutButton()
             {
                 Size = new Vector2(502 , 125),
                 TransitionObject = new WipeTransitionObject(TransitionWipeType.FlyIn),
                 Layer = 4,
-                Position = new Point(ResolutionBuddy.Resolution.ScreenArea.Center.X, (int)title2.Rect.Bottom),
+                Position = new Point(ResolutionBuddy.Resolution.ScreenArea.Center.X, title.Rect.Bottom),
                 Horizontal = HorizontalAlignment.Center,
                 Vertical = VerticalAlignment.Top,
             };
@@ -181,11 +181,11 @@ namespace LanguageGame
 
             languageButton.AddItem(background);
 
-            var outlineText = new PulsateBuddy()
+            var pulsateFont = new PulsateBuddy()
             {
                 ShadowSize = 1,
             };
-            outlineText.LoadContent(this.Content, MenuBuddy.StyleSheet.MediumFontResource, true, MenuBuddy.StyleSheet.MediumFontSize);
+            pulsateFont.LoadContent(this.Content, MenuBuddy.StyleSheet.MediumFontResource, true, MenuBuddy.StyleSheet.MediumFontSize);
 
             string currentLanguage = "Spanish";
             if ( _playerRepo.CurrentLanguage() != null)
@@ -193,7 +193,7 @@ namespace LanguageGame
                 currentLanguage = _gameRepo.Language(_playerRepo.CurrentLanguage().CurrentLanguageId).LanguageName;
             }
 
-            currentLanguageLabel = new Label(currentLanguage, outlineText)
+            currentLanguageLabel = new Label(currentLanguage, pulsateFont)
             {
                 TextColor = Color.White,
                 ShadowColor = new Color(0.15f, 0.15f, 0.15f),

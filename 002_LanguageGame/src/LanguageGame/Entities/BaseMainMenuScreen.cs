@@ -96,13 +96,13 @@ namespace LanguageGame
                 FillRect = true
             });
 
-            var FontPlay = new PulsateBuddy()
+            var playFont = new PulsateBuddy()
             {
                 ShadowSize = 1.0f
             };
-            FontPlay.LoadContent(Content, StyleSheet.MediumFontResource, true, StyleSheet.MediumFontSize);
+            playFont.LoadContent(Content, StyleSheet.MediumFontResource, true, StyleSheet.MediumFontSize);
 
-            var pad = new PaddedLayout(0, 0, 0, 0, new Label(text, FontPlay)
+            var pad = new PaddedLayout(0, 0, 0, 0, new Label(text, playFont)
             {
                 Highlightable = false,
                 Layer = 1f,

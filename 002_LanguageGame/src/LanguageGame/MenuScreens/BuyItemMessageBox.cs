@@ -57,9 +57,9 @@ namespace LanguageGame
             {
                 Purchased.Play();
                 string msg = await _playerRepo.BuyItem(Item.ItemType, ItemCost.Cost, ItemCost.CurrencyType);
-                var idk = new OkScreen(string.IsNullOrEmpty(msg) ? $"You got the {Item.Name}!" : msg);
-                idk.OnSelect += (obj2, e2) => { this.ExitScreen(); };
-                await this.ScreenManager?.AddScreen(idk);
+                var messageScreen = new OkScreen(string.IsNullOrEmpty(msg) ? $"You got the {Item.Name}!" : msg);
+                messageScreen.OnSelect += (obj2, e2) => { this.ExitScreen(); };
+                await this.ScreenManager?.AddScreen(messageScreen);
             }
         }
 

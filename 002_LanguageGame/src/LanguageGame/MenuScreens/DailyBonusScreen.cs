@@ -197,7 +197,7 @@ namespace LanguageGame
 
             var imageSize = rewardState.RewardItem.DayIndex == 4 ? new Vector2(300f, 300f) : new Vector2(256f, 256f);
 
-            var profileIcon = new Image(Content.Load<Texture2D>(image))
+            var rewardImage = new Image(Content.Load<Texture2D>(image))
             {
                 Size = imageSize,
                 Vertical = VerticalAlignment.Center,
@@ -208,7 +208,7 @@ namespace LanguageGame
                 Layer = 1,
                 TransitionObject = transition,
             };
-            layout.AddItem(profileIcon);
+            layout.AddItem(rewardImage);
 
             layout.AddItem(CreateRewardAmount(rewardState, transition));
 
@@ -248,7 +248,7 @@ namespace LanguageGame
                 // Make it clickable
                 var layoutButton = new RelativeLayoutButton
                 {
-                    Size = profileIcon.Rect.Size.ToVector2(),
+                    Size = rewardImage.Rect.Size.ToVector2(),
                     Vertical = VerticalAlignment.Center,
                     Horizontal = HorizontalAlignment.Center,
                 };

@@ -76,12 +76,12 @@ namespace LanguageGame
             {
                 ClickedSound = "MenuSelect",
             };
-            button.OnClick += CollectButton_OnClick;
+            button.OnClick += LogOutButton_OnClick;
 
             return button;
         }
 
-        private async void CollectButton_OnClick(object sender, ClickEventArgs e)
+        private async void LogOutButton_OnClick(object sender, ClickEventArgs e)
         {
             var msgBox = new MessageBoxScreen("Are you sure you want to log out?")
             {

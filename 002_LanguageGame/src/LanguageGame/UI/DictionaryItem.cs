@@ -37,7 +37,7 @@ namespace LanguageGame
                 Layer = 2
             };
 
-            var wordLabel = new Label(card.Translation, screen.Content, FontSize.Medium, StyleSheet.MediumFontResource, true, (int)((float)StyleSheet.MediumFontSize * 0.8f))
+            var translationLabel = new Label(card.Translation, screen.Content, FontSize.Medium, StyleSheet.MediumFontResource, true, (int)(StyleSheet.MediumFontSize * 0.8f))
             {
                 TransitionObject = new WipeTransitionObject(transition),
                 Highlightable = false,
@@ -47,9 +47,9 @@ namespace LanguageGame
                 TextColor = new Color(new Vector3(0.2f, 0.2f, 0.2f)),
                 ShadowColor= Color.White
             };
-            layout.AddItem(wordLabel);
+            layout.AddItem(translationLabel);
 
-            var translationLabel = new Label(card.Word, screen.Content, FontSize.Medium, StyleSheet.MediumFontResource, true, (int)((float)StyleSheet.MediumFontSize*0.5f))
+            var wordLabel = new Label(card.Word, screen.Content, FontSize.Medium, StyleSheet.MediumFontResource, true, (int)(StyleSheet.MediumFontSize*0.5f))
             {                
                 TransitionObject = new WipeTransitionObject(transition),
                 Highlightable = false,
@@ -59,8 +59,8 @@ namespace LanguageGame
                 TextColor = new Color(new Vector3(0.2f, 0.2f, 0.2f)),
                 ShadowColor = Color.White
             };
-            translationLabel.ShrinkToFit(440);
-            layout.AddItem(translationLabel);
+            wordLabel.ShrinkToFit(440);
+            layout.AddItem(wordLabel);
 
             this.AddItem(layout);
 

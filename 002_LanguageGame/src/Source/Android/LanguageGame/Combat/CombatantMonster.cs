@@ -83,9 +83,9 @@ namespace LanguageGame
                 TargetChooser.AddItem(target, target.Weight);
             }
 
-            var Choose = TargetChooser.NextItem();
+            var chosen = TargetChooser.NextItem();
 
-            OnTargetSelected(new TargetSelectedEventArgs(Choose.PartyIndex));
+            OnTargetSelected(new TargetSelectedEventArgs(chosen.PartyIndex));
         }
     }
 }
