@@ -133,7 +133,7 @@ namespace LanguageGame
 			PlankButton okButton = new PlankButton("GreenPlank", "OK",
 													 this,
 													 TransitionWipeType.RightToLeft,
-													 true, // quiet
+													 true, // pulsate
 													 true);
 
 			okButton.OnClick += OnExit;

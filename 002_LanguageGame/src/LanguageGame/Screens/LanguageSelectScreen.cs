@@ -107,7 +107,7 @@ namespace LanguageGame
             var button = new PlankButton("GreenPlank", "Check back later!",
                                                    this,
                                                    TransitionWipeType.FastRightToLeft,
-                                                   true, // quiet
+                                                   true, // pulsate
                                                    true);
 
             button.ClickedSound = "MenuSelect";

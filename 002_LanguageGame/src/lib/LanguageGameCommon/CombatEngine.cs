@@ -470,7 +470,7 @@ namespace LanguageGame
                 return 0;
 
             //calculate percentage of questions answered correctly
-            float percent = ((float)_correctAnswers/(float)_totalQuestions);
+            float percent = ((float)_correctAnswers/_totalQuestions);
 
             if (percent >= 0.9f)
                 return 3;

@@ -52,7 +52,6 @@ namespace LanguageGame
 
 			AudioManager.Pause(true);
 
-			_adManager = ScreenManager.Game.Services.GetService<IAdManager>();
 			_adManager.OnVideoReward -= OnVideoComplete;
 			_adManager.OnVideoReward += OnVideoComplete;
 			_adManager.DisplayRewardedVideoAd();
@@ -86,8 +85,8 @@ namespace LanguageGame
 
 			if(IsActive && !IsExiting && hasResult)
 			{
-                hasResult = false;
-                await CollectRewardAndExit();
+				hasResult = false;
+				await CollectRewardAndExit();
 			}
 		}
 

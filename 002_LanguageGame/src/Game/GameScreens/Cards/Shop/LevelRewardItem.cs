@@ -72,7 +72,6 @@ namespace LanguageGame
             reward.FillColor = displayNow ? Color.White : new Color(0.62f, 0.62f, 0.62f);
             reward.TransitionObject = new WipeTransitionObject(TransitionWipeType.Fade);
 
-            var img = reward;
             if (isUnlocked)
             {
                 TreasureSound = screen.Content.Load<SoundEffect>(soundfile);
@@ -85,11 +84,11 @@ namespace LanguageGame
                 }
                 else
                 {
-                    img.TransitionObject = new WipeTransitionObject(TransitionWipeType.OpenFromCenter);
+                    reward.TransitionObject = new WipeTransitionObject(TransitionWipeType.OpenFromCenter);
                     DisplayDelay.Stop();
                 }
 
-                AddItem(img);
+                AddItem(reward);
             }
             else
             {
